@@ -1,0 +1,55 @@
+	using UnityEngine;
+using DeepThought;
+
+[AddComponentMenu("Cameras/Orbit Camera")]
+public class OrbitCamera : MonoBehaviour {
+	
+	public Transform target;
+	public bool usePlayer;
+	public bool orbiting = true;
+	
+	void Start() {
+		if (usePlayer) {
+			target = null;
+		}
+	}
+	
+	
+	void Update () {
+		
+		// Turns to face the target each frame without moving; target must be set, which usePlayer
+		// prevents by clearing it in Start.
+		if(orbiting)
+		{
+			Vector3 worldPosition = transform.position;
+			
+			// Calculate the direction from the orbiting position to the target.
+			Vector3 direction =  target.position - worldPosition;
+		
+			// Calculate the rotation that looks down this direction.
+			transform.rotation = Quaternion.LookRotation (new Vector3(direction.x, direction.y, direction.z));
+		}
+	}
+	
+	
+	/// <summary>
+	/// Accepts the same enable and disable strings as the camera manager, plus toggle.
+	/// </summary>
+	public void OnSceneEvent (GameSceneEvent gameSceneEvent)
+	{
+	  	switch(gameSceneEvent.eventType)
+		{
+		case "enable orbiting":
+			orbiting = true;
+			break;
+				
+		case "disable orbiting":
+			orbiting = false;
+			break;
+	
+		case "toggle orbiting":
+			orbiting = !orbiting;
+			break;
+		}
+	}
+}
