@@ -1,0 +1,13 @@
+// Stand-in for the LEGO web API client (LUFAPI): its logging, to standard output.
+using System;
+
+namespace LUFAPI.utils
+{
+	public static class Log
+	{
+		public static void Write(string message)
+		{
+			Console.WriteLine("LUFAPI: " + message);
+		}
+	}
+}

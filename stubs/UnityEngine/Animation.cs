@@ -1,0 +1,113 @@
+// Stand-in for the Unity engine (UnityEngine): legacy Animation (records which clip plays), particles.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+
+    public class AnimationClip : Object
+    {
+        public float length;
+        public WrapMode wrapMode;
+
+        public AnimationClip() { name = ""; isAsset = true; }
+    }
+
+    public class AnimationState
+    {
+        public string name;
+        public AnimationClip clip;
+        public bool enabled;
+        public float time;
+        public float normalizedTime;
+        public float speed = 1f;
+        public float weight;
+        public int layer;
+        public WrapMode wrapMode;
+        public float length { get { return clip == null ? 0f : clip.length; } }
+    }
+
+    // Nothing moves: Play and CrossFade only mark the clip's state as playing. A state is made for any name asked.
+    public class Animation : Behaviour, IEnumerable
+    {
+        public AnimationClip clip;
+        public bool playAutomatically = true;
+        public WrapMode wrapMode;
+        [System.NonSerialized] List<AnimationState> states = new List<AnimationState>();
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                AnimationState s = states.FirstOrDefault(k => k.name == name);
+                if (s == null)
+                {
+                    s = new AnimationState { name = name, clip = new AnimationClip { name = name }, wrapMode = wrapMode };
+                    states.Add(s);
+                }
+                return s;
+            }
+        }
+
+        public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            this[newName].clip = clip;
+        }
+
+        public bool isPlaying { get { return states.Any(s => s.enabled); } }
+        public bool IsPlaying(string name) { return states.Any(s => s.name == name && s.enabled); }
+
+        public bool Play() { return clip != null && Play(clip.name); }
+        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+        public bool Play(string animation, PlayMode mode)
+        {
+            AnimationState s = this[animation];
+            foreach (AnimationState other in states)
+            {
+                if (other != s && (mode == PlayMode.StopAll || other.layer == s.layer)) other.enabled = false;
+            }
+            s.enabled = true;
+            s.weight = 1f;
+            return true;
+        }
+
+        public void CrossFade(string animation) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength) { Play(animation); }
+
+        public void Stop()
+        {
+            foreach (AnimationState s in states) { s.enabled = false; s.time = 0; }
+        }
+        public void Stop(string name)
+        {
+            AnimationState s = states.FirstOrDefault(k => k.name == name);
+            if (s != null) { s.enabled = false; s.time = 0; }
+        }
+
+        // Plays the clip alongside the others.
+        public void Blend(string animation)
+        {
+            AnimationState s = this[animation];
+            s.enabled = true;
+            s.weight = 1f;
+        }
+
+        public void SyncLayer(int layer) { }
+    }
+
+    public class ParticleEmitter : Component
+    {
+        public bool emit = true;
+    }
+
+    public class ParticleSystem : Component
+    {
+        public float emissionRate = 10f;
+    }
+}
