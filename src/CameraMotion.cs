@@ -248,7 +248,7 @@ public class CameraMotion : MonoBehaviour, ICameraScript
 			// manager in the game scene facade.
 			if(postTransitionCamera != null)
 			{
-				GameItem_CameraManager cameraManager = FacadeManager.Instance.getItem("facades.gameSceneFacade").Value.GameItem as GameItem_CameraManager;
+				GameItem_CameraManager cameraManager = FacadeManager.Instance.getItem("facades.gameSceneFacade.CameraManager").Value.GameItem as GameItem_CameraManager;
 				
 				if(cameraManager != null)
 				{

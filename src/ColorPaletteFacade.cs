@@ -12,6 +12,7 @@ public class ColorPaletteFacade: TreeItem
 	/// Every palette holds exactly ten colours, named color0 to color9.
 	/// </summary>
 	private const int NUM_COLORS = 10;
+	public int numItems { get { return NUM_COLORS; } }
 	
 	private AvatarItem avatar;
 	

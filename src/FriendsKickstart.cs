@@ -69,6 +69,7 @@ public class FriendsKickstart:KickStart
 		Facades<CutSceneFacade>.Register((CutSceneFacade)facadeManager.getItem("facades.cutSceneFacade"));
 		Facades<HelpFacade>.Register((HelpFacade)facadeManager.getItem("facades.helpFacade"));
 		Facades<SalonControllerFacade>.Register((SalonControllerFacade)facadeManager.getItem("facades.salonControllerFacade"));
+		Facades<FriendsWebServiceFacade>.Register((FriendsWebServiceFacade)facadeManager.getItem("facades.webServiceFacade"));
 		
 		// Keeps the main camera alive across scene loads; Find returns null when no object has
 		// that name.
@@ -132,6 +133,13 @@ public class FriendsKickstart:KickStart
 		get { return global::LegoAPI.Instance; }
 	}
 	
+	public override void Update()
+	{
+		base.Update();
+		Facades<GameControllerFacade>.Instance.update();
+		Facades<CutSceneFacade>.Instance.update();
+	}
+
 	public override void OnApplicationQuit()
 	{
 		base.OnApplicationQuit();

@@ -36,7 +36,6 @@ namespace UnityEngine
     {
         public AnimationClip clip;
         public bool playAutomatically = true;
-        public WrapMode wrapMode;
         [System.NonSerialized] List<AnimationState> states = new List<AnimationState>();
 
         public AnimationState this[string name]
@@ -46,7 +45,7 @@ namespace UnityEngine
                 AnimationState s = states.FirstOrDefault(k => k.name == name);
                 if (s == null)
                 {
-                    s = new AnimationState { name = name, clip = new AnimationClip { name = name }, wrapMode = wrapMode };
+                    s = new AnimationState { name = name, clip = new AnimationClip { name = name } };
                     states.Add(s);
                 }
                 return s;
@@ -54,11 +53,6 @@ namespace UnityEngine
         }
 
         public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            this[newName].clip = clip;
-        }
 
         public bool isPlaying { get { return states.Any(s => s.enabled); } }
         public bool IsPlaying(string name) { return states.Any(s => s.name == name && s.enabled); }

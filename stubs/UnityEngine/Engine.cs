@@ -252,6 +252,12 @@ namespace UnityEngine
         public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
         public static void LogError(object message, Object context) { LogError(message); }
-        public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
+        // The exception and the game's part of its stack (the engine's reflection calls left out).
+        public static void LogException(Exception exception)
+        {
+            string stack = string.Join("\n", (exception.StackTrace ?? "").Split('\n')
+                .Where(l => !l.Contains("System.Reflection.") && !l.Contains("InvokeStub_")));
+            Console.WriteLine("Exception: " + exception.GetType().Name + ": " + exception.Message + "\n" + stack.TrimEnd());
+        }
     }
 }

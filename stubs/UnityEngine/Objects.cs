@@ -42,7 +42,6 @@ namespace UnityEngine
             if (t != null) { t.position = position; t.rotation = rotation; }
             return copy;
         }
-        public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original); }
 
         public static void Destroy(Object obj) { Engine.DestroyLater(obj); }
         public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
@@ -59,7 +58,6 @@ namespace UnityEngine
         public static Object[] FindSceneObjectsOfType(Type type) { return FindObjectsOfType(type); }
         public static Object FindObjectOfType(Type type) { return Engine.FindLive(type).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindLive(typeof(T)).Cast<T>().ToArray(); }
-        public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
     }
 
     public class ScriptableObject : Object
@@ -130,16 +128,6 @@ namespace UnityEngine
         {
             foreach (Component c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
-        }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in components) if (!c.destroyed && HasTypeName(c.GetType(), type)) return c;
-            return null;
-        }
-        static bool HasTypeName(Type t, string name)
-        {
-            for (; t != null; t = t.BaseType) if (t.Name == name) return true;
-            return false;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
         public Component[] GetComponents(Type type)
@@ -254,7 +242,6 @@ namespace UnityEngine
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
 
         public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public Component GetComponent(string type) { return owner.GetComponent(type); }
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
         public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
         public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
@@ -298,8 +285,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool awoken;
         [NonSerialized] internal bool started;
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     // Finds and calls the engine messages (Awake, Update, SendMessage targets...) by reflection.
