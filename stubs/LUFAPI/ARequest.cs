@@ -1,4 +1,4 @@
-// Stand-in for the LEGO web API client (LUFAPI): the base of every request, served in process instead of over HTTP.
+// Stand-in for the web API client (LUFAPI): the base of every request, served in process instead of over HTTP.
 using System;
 using LUFAPI.comm;
 using LUFAPI.events;

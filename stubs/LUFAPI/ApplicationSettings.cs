@@ -1,4 +1,4 @@
-// Stand-in for the LEGO web API client (LUFAPI): the settings that LUFSettings and LegoAPI fill in before each request.
+// Stand-in for the web API client (LUFAPI): the settings that LUFSettings and LegoAPI fill in before each request.
 namespace LUFAPI.application
 {
 	/// <summary>

@@ -1,4 +1,4 @@
-// Stand-in for the LEGO web API client (LUFAPI): the event data that requests hand to their listeners, and the listener shapes.
+// Stand-in for the web API client (LUFAPI): the event data that requests hand to their listeners, and the listener shapes.
 using System.Collections.Generic;
 using System.Xml;
 

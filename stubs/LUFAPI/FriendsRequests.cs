@@ -1,4 +1,4 @@
-// Stand-in for the LEGO web API client (LUFAPI): the currency and friends requests, answered by the in-process FriendsServer.
+// Stand-in for the web API client (LUFAPI): the currency and friends requests, answered by the in-process FriendsServer.
 using System.Collections.Generic;
 using System.Xml;
 using LUFAPI.events;

@@ -1,4 +1,4 @@
-// Stand-in for the LEGO currency and friends services (the servers behind GetBalance / DepositCurrency / WithdrawCurrency / GetFriendshipList).
+// Stand-in for the currency and friends services (the servers behind GetBalance / DepositCurrency / WithdrawCurrency / GetFriendshipList).
 using System.IO;
 using System.Xml;
 using LUFAPI.utils;

@@ -1,4 +1,4 @@
-// Stand-in for the LEGO web API client (LUFAPI): its logging, to standard output.
+// Stand-in for the web API client (LUFAPI): its logging, to standard output.
 using System;
 
 namespace LUFAPI.utils

@@ -1,4 +1,4 @@
-// Stand-in for the LEGO web API client (LUFAPI): the sign-in requests, answered by the in-process sign-in stand-in (Session).
+// Stand-in for the web API client (LUFAPI): the sign-in requests, answered by the in-process sign-in stand-in (Session).
 using System;
 using System.Xml;
 using LUFAPI.application;

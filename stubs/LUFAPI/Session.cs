@@ -1,4 +1,4 @@
-// Stand-in for the LEGO web API client (LUFAPI): the sign-in (authentication) server, reduced to who is signed in.
+// Stand-in for the web API client (LUFAPI): the sign-in (authentication) server, reduced to who is signed in.
 namespace LUFAPI.comm
 {
 	/// <summary>

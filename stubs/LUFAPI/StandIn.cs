@@ -1,4 +1,4 @@
-// Stand-in for the LEGO web API client (LUFAPI): what the host (the console start, the tests) uses to play the web page's part.
+// Stand-in for the web API client (LUFAPI): what the host (the console start, the tests) uses to play the web page's part.
 using LUFAPI.comm;
 using LUFAPI.net.friends;
 using LUFAPI.net.stateservice;

@@ -1,4 +1,4 @@
-// Stand-in for the LEGO state service (the server behind SaveState / GetState): keeps the latest save of each game id in a file.
+// Stand-in for the state service (the server behind SaveState / GetState): keeps the latest save of each game id in a file.
 using System;
 using System.IO;
 using System.Xml;

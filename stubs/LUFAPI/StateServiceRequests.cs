@@ -1,4 +1,4 @@
-// Stand-in for the LEGO web API client (LUFAPI): the state service requests, answered by the in-process StateServer.
+// Stand-in for the web API client (LUFAPI): the state service requests, answered by the in-process StateServer.
 using System.Xml;
 using LUFAPI.application;
 using LUFAPI.events;

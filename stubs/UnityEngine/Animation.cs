@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): legacy Animation (records which clip plays), particles.
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -7,12 +6,9 @@ namespace UnityEngine
 {
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-
     public class AnimationClip : Object
     {
         public float length;
-        public WrapMode wrapMode;
 
         public AnimationClip() { name = ""; isAsset = true; }
     }
@@ -32,7 +28,7 @@ namespace UnityEngine
     }
 
     // Nothing moves: Play and CrossFade only mark the clip's state as playing. A state is made for any name asked.
-    public class Animation : Behaviour, IEnumerable
+    public class Animation : Behaviour
     {
         public AnimationClip clip;
         public bool playAutomatically = true;
@@ -52,19 +48,18 @@ namespace UnityEngine
             }
         }
 
-        public IEnumerator GetEnumerator() { return states.ToArray().GetEnumerator(); }
-
         public bool isPlaying { get { return states.Any(s => s.enabled); } }
         public bool IsPlaying(string name) { return states.Any(s => s.name == name && s.enabled); }
 
         public bool Play() { return clip != null && Play(clip.name); }
-        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-        public bool Play(string animation, PlayMode mode)
+
+        // Stops the others of its layer.
+        public bool Play(string animation)
         {
             AnimationState s = this[animation];
             foreach (AnimationState other in states)
             {
-                if (other != s && (mode == PlayMode.StopAll || other.layer == s.layer)) other.enabled = false;
+                if (other != s && other.layer == s.layer) other.enabled = false;
             }
             s.enabled = true;
             s.weight = 1f;

@@ -13,7 +13,6 @@ namespace UnityEngine
         public float fieldOfView = 60f;
         public float fov { get { return fieldOfView; } set { fieldOfView = value; } }
         public float nearClipPlane = 0.3f;
-        public float depth;
         public int cullingMask = -1;
         public RenderTexture targetTexture;
         [NonSerialized] float fixedAspect;
