@@ -204,7 +204,7 @@ public class CutScene : TreeItem
 		
 		// call just the mandatory clips until
 		// the end of the sequence is reached
-		while (!sequenceFinished)
+		while (!sequenceFinished && isPlaying)
 		{
 			currentClip = sceneEnumerator.Current as Clip;
 
