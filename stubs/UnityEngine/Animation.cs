@@ -4,12 +4,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
-
     public class AnimationClip : Object
     {
-        public float length;
-
         public AnimationClip() { name = ""; isAsset = true; }
     }
 
@@ -23,8 +19,6 @@ namespace UnityEngine
         public float speed = 1f;
         public float weight;
         public int layer;
-        public WrapMode wrapMode;
-        public float length { get { return clip == null ? 0f : clip.length; } }
     }
 
     // Nothing moves: Play and CrossFade only mark the clip's state as playing. A state is made for any name asked.
@@ -48,9 +42,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying { get { return states.Any(s => s.enabled); } }
-        public bool IsPlaying(string name) { return states.Any(s => s.name == name && s.enabled); }
-
         public bool Play() { return clip != null && Play(clip.name); }
 
         // Stops the others of its layer.
@@ -67,16 +58,10 @@ namespace UnityEngine
         }
 
         public void CrossFade(string animation) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength) { Play(animation); }
 
         public void Stop()
         {
             foreach (AnimationState s in states) { s.enabled = false; s.time = 0; }
-        }
-        public void Stop(string name)
-        {
-            AnimationState s = states.FirstOrDefault(k => k.name == name);
-            if (s != null) { s.enabled = false; s.time = 0; }
         }
 
         // Plays the clip alongside the others.

@@ -10,11 +10,9 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        public TextAsset() : this("") { }
         public TextAsset(string text) { this.text = text; name = ""; isAsset = true; }
 
         public string text { get; private set; }
-        public byte[] bytes { get { return Encoding.UTF8.GetBytes(text); } }
 
         public override string ToString() { return text; }
     }
@@ -43,7 +41,6 @@ namespace UnityEngine
         }
 
         public static Object Load(string path) { return Load(path, null); }
-        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
         public static Object Load(string path, Type systemTypeInstance)
         {
@@ -203,23 +200,15 @@ namespace UnityEngine
             return sb.ToString();
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteKey(string key) { Values.Remove(key); }
         public static void DeleteAll() { Values.Clear(); }
 
         public static void SetInt(string key, int value) { Values[key] = value; }
-        public static void SetFloat(string key, float value) { Values[key] = value; }
         public static void SetString(string key, string value) { Values[key] = value; }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
         public static int GetInt(string key, int defaultValue)
         {
             return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        }
-        public static float GetFloat(string key) { return GetFloat(key, 0f); }
-        public static float GetFloat(string key, float defaultValue)
-        {
-            return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         }
         public static string GetString(string key) { return GetString(key, ""); }
         public static string GetString(string key, string defaultValue)

@@ -6,9 +6,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public class HideInInspector : Attribute { }
-
     [AttributeUsage(AttributeTargets.Class)]
     public class AddComponentMenu : Attribute
     {
@@ -18,9 +15,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)]
     public class ExecuteInEditMode : Attribute { }
 
-    public class YieldInstruction { }
-
-    public class Coroutine : YieldInstruction { }
+    public class Coroutine { }
 
     // Only named: nothing is fetched.
     public class WWW { }

@@ -10,22 +10,10 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        [System.NonSerialized] bool playing;
 
         // Names of the clips played, in order (for the host and tests).
         [System.NonSerialized] public readonly List<string> Played = new List<string>();
 
-        public bool isPlaying { get { return playing; } }
-
-        public void Play()
-        {
-            playing = clip != null;
-            if (clip != null) Played.Add(clip.name);
-        }
-        public void Stop() { playing = false; }
         public void PlayOneShot(AudioClip clip) { Played.Add(clip.name); }
     }
-
-    public class AudioListener : Behaviour { }
 }

@@ -247,11 +247,8 @@ namespace UnityEngine
         public static bool isDebugBuild = false;
 
         public static void Log(object message) { Console.WriteLine(message); }
-        public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         // The exception and the game's part of its stack (the engine's reflection calls left out).
         public static void LogException(Exception exception)
         {

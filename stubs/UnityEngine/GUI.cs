@@ -92,14 +92,9 @@ namespace UnityEngine
             Vector2 o = Offset;
             groups.Push(new Vector2(o.x + position.x, o.y + position.y));
         }
-        public static void BeginGroup(Rect position, GUIStyle style) { BeginGroup(position); }
         public static void EndGroup() { if (groups.Count > 0) groups.Pop(); }
 
-        public static bool Button(Rect position, string text) { return Button(position, new GUIContent(text), skin.button); }
         public static bool Button(Rect position, string text, GUIStyle style) { return Button(position, new GUIContent(text), style); }
-        public static bool Button(Rect position, Texture image) { return Button(position, new GUIContent(image), skin.button); }
-        public static bool Button(Rect position, Texture image, GUIStyle style) { return Button(position, new GUIContent(image), style); }
-        public static bool Button(Rect position, GUIContent content) { return Button(position, content, skin.button); }
         public static bool Button(Rect position, GUIContent content, GUIStyle style)
         {
             Rect r = Record("Button", position, TextOf(content), style);
@@ -111,29 +106,12 @@ namespace UnityEngine
             return false;
         }
 
-        public static void Label(Rect position, string text) { Label(position, new GUIContent(text), skin.label); }
         public static void Label(Rect position, string text, GUIStyle style) { Label(position, new GUIContent(text), style); }
-        public static void Label(Rect position, Texture image) { Label(position, new GUIContent(image), skin.label); }
-        public static void Label(Rect position, Texture image, GUIStyle style) { Label(position, new GUIContent(image), style); }
-        public static void Label(Rect position, GUIContent content) { Label(position, content, skin.label); }
         public static void Label(Rect position, GUIContent content, GUIStyle style) { Record("Label", position, TextOf(content), style); }
 
-        public static void Box(Rect position, string text) { Box(position, new GUIContent(text), skin.box); }
-        public static void Box(Rect position, string text, GUIStyle style) { Box(position, new GUIContent(text), style); }
-        public static void Box(Rect position, Texture image) { Box(position, new GUIContent(image), skin.box); }
-        public static void Box(Rect position, Texture image, GUIStyle style) { Box(position, new GUIContent(image), style); }
-        public static void Box(Rect position, GUIContent content) { Box(position, content, skin.box); }
-        public static void Box(Rect position, GUIContent content, GUIStyle style) { Record("Box", position, TextOf(content), style); }
-
-        public static void DrawTexture(Rect position, Texture image) { DrawTexture(position, image, ScaleMode.StretchToFill, true); }
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) { DrawTexture(position, image, scaleMode, true); }
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend)
         {
             Record("DrawTexture", position, image == null ? null : image.name, null);
-        }
-        public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
-        {
-            Record("DrawTextureWithTexCoords", position, image == null ? null : image.name, null);
         }
     }
 
@@ -147,21 +125,11 @@ namespace UnityEngine
         public Texture image;
 
         public GUIContent(string text) { this.text = text; }
-        public GUIContent(Texture image) { this.image = image; }
-    }
-
-    public class GUIStyleState
-    {
-        public Texture2D background;
     }
 
     public class GUIStyle
     {
         public string name = "";
-        public GUIStyleState normal = new GUIStyleState();
-        public GUIStyleState hover = new GUIStyleState();
-        public GUIStyleState active = new GUIStyleState();
-        public int fontSize;
         public TextAnchor alignment;
         public bool wordWrap;
 

@@ -18,19 +18,13 @@ namespace UnityEngine
     {
         static Vector3 mouse;
         static readonly bool[] buttons = new bool[3];
-        static readonly bool[] buttonsDown = new bool[3];
-        static readonly bool[] buttonsUp = new bool[3];
         static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
         // Pixels, y up from the bottom of the screen.
         public static Vector3 mousePosition { get { return mouse; } }
 
         public static bool GetMouseButton(int button) { return buttons[button]; }
-        public static bool GetMouseButtonDown(int button) { return buttonsDown[button]; }
-        public static bool GetMouseButtonUp(int button) { return buttonsUp[button]; }
 
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
         // Host side.
@@ -40,7 +34,6 @@ namespace UnityEngine
         {
             if (buttons[button] == down) return;
             buttons[button] = down;
-            if (down) buttonsDown[button] = true; else buttonsUp[button] = true;
         }
 
         // GetKeyUp(key) is true during the next frame only.
@@ -48,7 +41,6 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            for (int i = 0; i < 3; i++) { buttonsDown[i] = false; buttonsUp[i] = false; }
             keysUp.Clear();
         }
 

@@ -79,12 +79,7 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
-        public GameObject(string name, params Type[] components) : this(name, true)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool live)
         {
             this.name = name;
@@ -92,16 +87,10 @@ namespace UnityEngine
             if (live) Engine.Register(this); else isAsset = true;
         }
 
-        public GameObject gameObject { get { return this; } }
         public Transform transform { get { return (Transform)components[0]; } }
 
         // Old engine: each object's own flag; SetActiveRecursively sets a whole hierarchy.
         public bool active { get { return activeFlag; } set { SetActive(value); } }
-        public bool activeSelf { get { return activeFlag; } }
-        public bool activeInHierarchy
-        {
-            get { return activeFlag && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
-        }
         public void SetActive(bool value)
         {
             if (activeFlag == value) return;
@@ -117,8 +106,6 @@ namespace UnityEngine
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
         public Camera camera { get { return GetComponent<Camera>(); } }
         public Animation animation { get { return GetComponent<Animation>(); } }
-        public Collider collider { get { return GetComponent<Collider>(); } }
-        public AudioSource audio { get { return GetComponent<AudioSource>(); } }
         public Light light { get { return GetComponent<Light>(); } }
         public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
         public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
@@ -134,7 +121,6 @@ namespace UnityEngine
         {
             return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
         }
-        public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
 
         public Component GetComponentInChildren(Type type)
         {
@@ -148,8 +134,6 @@ namespace UnityEngine
             }
             return null;
         }
-        public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T)); }
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             List<Component> found = new List<Component>();
@@ -163,10 +147,6 @@ namespace UnityEngine
             foreach (Transform child in transform.children) child.gameObject.CollectInChildren(type, includeInactive, found);
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren(typeof(T), false).Cast<T>().ToArray(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-        }
 
         public Component AddComponent(Type type)
         {
@@ -185,7 +165,6 @@ namespace UnityEngine
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
         public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
         public void SendMessage(string methodName, object value, SendMessageOptions options)
         {
             if (!Messages.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver)
@@ -193,27 +172,6 @@ namespace UnityEngine
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
             }
         }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            if (!Broadcast(methodName, parameter) && options == SendMessageOptions.RequireReceiver)
-            {
-                Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-            }
-        }
-        bool Broadcast(string methodName, object parameter)
-        {
-            if (!activeFlag) return false;
-            bool received = Messages.Send(this, methodName, parameter);
-            foreach (Transform child in transform.children.ToArray())
-            {
-                received |= child.gameObject.Broadcast(methodName, parameter);
-            }
-            return received;
-        }
-
         public static GameObject Find(string name) { return Engine.FindGameObject(name); }
     }
 
@@ -228,38 +186,16 @@ namespace UnityEngine
             get { return owner == null ? base.name : owner.name; }
             set { if (owner == null) base.name = value; else owner.name = value; }
         }
-        public string tag { get { return owner.tag; } set { owner.tag = value; } }
-        public bool CompareTag(string tag) { return owner.tag == tag; }
 
         public Renderer renderer { get { return owner.renderer; } }
         public Camera camera { get { return owner.camera; } }
         public Animation animation { get { return owner.animation; } }
-        public Collider collider { get { return owner.collider; } }
-        public AudioSource audio { get { return owner.audio; } }
         public Light light { get { return owner.light; } }
         public ParticleEmitter particleEmitter { get { return owner.particleEmitter; } }
         public ParticleSystem particleSystem { get { return owner.particleSystem; } }
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
 
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-        public T GetComponent<T>() { return owner.GetComponent<T>(); }
-        public Component[] GetComponents(Type type) { return owner.GetComponents(type); }
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
-        public Component GetComponentInChildren(Type type) { return owner.GetComponentInChildren(type); }
-        public T GetComponentInChildren<T>() { return owner.GetComponentInChildren<T>(); }
-        public Component[] GetComponentsInChildren(Type type) { return owner.GetComponentsInChildren(type); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive) { return owner.GetComponentsInChildren(type, includeInactive); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) { return owner.GetComponentsInChildren<T>(includeInactive); }
-
-        public void SendMessage(string methodName) { owner.SendMessage(methodName); }
-        public void SendMessage(string methodName, object value) { owner.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { owner.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { owner.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { owner.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { owner.BroadcastMessage(methodName, parameter); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { owner.BroadcastMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { owner.BroadcastMessage(methodName, parameter, options); }
     }
 
     public class Behaviour : Component

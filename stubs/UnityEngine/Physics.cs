@@ -27,7 +27,6 @@ namespace UnityEngine
         public Vector3 normal;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider == null ? null : collider.transform; } }
     }
 
     public struct Bounds
@@ -37,15 +36,8 @@ namespace UnityEngine
 
         public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 
-        public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
         public Vector3 min { get { return center - extents; } }
         public Vector3 max { get { return center + extents; } }
-
-        public bool Contains(Vector3 point)
-        {
-            Vector3 a = min, b = max;
-            return point.x >= a.x && point.x <= b.x && point.y >= a.y && point.y <= b.y && point.z >= a.z && point.z <= b.z;
-        }
 
         public void Encapsulate(Vector3 point)
         {
@@ -53,8 +45,6 @@ namespace UnityEngine
             center = (a + b) * 0.5f;
             extents = (b - a) * 0.5f;
         }
-
-        public bool IntersectRay(Ray ray) { float d; return IntersectRay(ray, out d); }
 
         // Slab test; distance is 0 when the ray starts inside.
         public bool IntersectRay(Ray ray, out float distance)
@@ -84,8 +74,6 @@ namespace UnityEngine
     {
         int mask;
 
-        public int value { get { return mask; } set { mask = value; } }
-
         public static implicit operator int(LayerMask m) { return m.mask; }
         public static implicit operator LayerMask(int i) { return new LayerMask { mask = i }; }
     }
@@ -93,7 +81,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
 
         // World bounds; a unit box around the object unless the kind of collider says otherwise.
         public virtual Bounds bounds
@@ -137,14 +124,6 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
             return Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
-        }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, distance, DefaultRaycastLayers);
-        }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, distance, layerMask);
         }
 
         // The nearest enabled collider on an active object, in a layer of the mask, whose bounds the ray meets.

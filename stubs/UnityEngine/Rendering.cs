@@ -26,16 +26,6 @@ namespace UnityEngine
         public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
 
-        // The first enabled camera tagged MainCamera.
-        public static Camera main
-        {
-            get { return allCameras.FirstOrDefault(c => c.CompareTag("MainCamera")); }
-        }
-        public static Camera[] allCameras
-        {
-            get { return Engine.FindLive(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray(); }
-        }
-
         public void Render() { }
 
         // A ray from the near plane through the screen point (pixels, y up).
@@ -107,31 +97,9 @@ namespace UnityEngine
             if (sharedMaterials.Length == 0) sharedMaterials = new Material[1];
             sharedMaterials[0] = m;
         }
-
-        // A unit box around the object, scaled by it.
-        public Bounds bounds
-        {
-            get { return new Bounds(transform.position, transform.lossyScale); }
-        }
     }
 
     public class MeshRenderer : Renderer { }
-
-    public class SkinnedMeshRenderer : Renderer
-    {
-        public Mesh sharedMesh;
-    }
-
-    public class MeshFilter : Component
-    {
-        public Mesh sharedMesh;
-        public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
-    }
-
-    public class Mesh : Object
-    {
-        public Mesh() { name = ""; isAsset = true; }
-    }
 
     public class Shader : Object
     {
