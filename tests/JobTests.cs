@@ -31,7 +31,7 @@ public class JobTests
 		Assert.Null(HostDriver.Button("DUG_btnFreestyle"));
 		Assert.Null(HostDriver.Button("GEN_btnMap"));
 		d.Click("DUG_FriendsLogo");
-		Assert.Contains("Application.OpenURL: http://www.example.com/friends", d.Log);
+		Assert.Contains("Application.OpenURL: http://www.example.com/games", d.Log);
 		Assert.DoesNotContain("Exception", d.Log);
 	}
 
@@ -68,7 +68,7 @@ public class JobTests
 		Assert.Contains("Application.ExternalEval: openSignIn();", d.Log);
 		Assert.False(Game.isGameRunning);
 		d.Run("signin player", "send KickStart OnLEGOSignInComplete 1", "wait 1");
-		Assert.Contains("LOAD GAME ID: friends_salon", d.Log);
+		Assert.Contains("LOAD GAME ID: salon", d.Log);
 		Assert.Equal(4, Player.Score);
 		Assert.Contains("Friend Avatar added - Emma", d.Log);
 		Assert.True(Game.isGameRunning);
