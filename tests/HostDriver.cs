@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using DeepThought;
 using UnityEngine;
 
@@ -32,12 +31,7 @@ sealed class HostDriver : IDisposable
 	/// </summary>
 	public void Start(string player)
 	{
-		foreach (Type type in new[] { typeof(FacadeManager), typeof(FacadeFactory) })
-		{
-			type.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		}
-		GameSceneFacade.Instance = null;
-		LegoAPI._instance = null;
+		Unit.ForgetSingletons();
 		UnityEngine.Random.seed = 1;
 		Host = new Host(player) { Output = log };
 	}

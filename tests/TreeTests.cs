@@ -19,13 +19,22 @@ static class Unit
 		File.Delete(LUFAPI.StandIn.StateFile);
 		LUFAPI.StandIn.Reset();
 		LUFAPI.application.ApplicationSettings.Instance.gameId = string.Empty;
-		typeof(FacadeManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-		GameSceneFacade.Instance = null;
-		LegoAPI._instance = null;
+		ForgetSingletons();
 		FriendsGameSceneFacade.IS_STANDALONE = true;
 		Facades<ScreenFacade>.Register(null);
 		EventLog.Names.Clear();
 		FacadeManager.Instance.XMLData.addXMLFromString(xml);
+	}
+
+	/// <summary>Forgets the framework's and the game's singletons, as a new process would.</summary>
+	public static void ForgetSingletons()
+	{
+		foreach (System.Type type in new[] { typeof(FacadeManager), typeof(FacadeFactory) })
+		{
+			type.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		}
+		GameSceneFacade.Instance = null;
+		LegoAPI._instance = null;
 	}
 
 	public static TreeItem Item(string path)
