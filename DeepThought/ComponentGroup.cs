@@ -67,7 +67,7 @@ namespace DeepThought
 		}
 
 		/// <summary>Adds a child on top of the ones before it.</summary>
-		protected void addChild(DisplayObject child)
+		protected internal void addChild(DisplayObject child)
 		{
 			child.parentGroup = this;
 			child.displayIndex = nextDisplayIndex++;

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace DeepThought
@@ -15,8 +14,13 @@ namespace DeepThought
 		public string skinPath;
 		public bool isVisible;
 
-		private readonly List<DisplayObject> displayObjects = new List<DisplayObject>();
-		private int nextDisplayIndex;
+		/// <summary>Holds the screen's display objects, at the screen's origin.</summary>
+		private readonly ComponentGroup root = new ComponentGroup();
+
+		public ScreenSuperclass()
+		{
+			root.init(string.Empty, this, new Rect(0, 0, Screen.width, Screen.height), string.Empty, string.Empty);
+		}
 
 		public override void init()
 		{
@@ -44,10 +48,7 @@ namespace DeepThought
 		/// <summary>Called every frame with the milliseconds since the last one.</summary>
 		public virtual void update(int elapsedTime)
 		{
-			foreach (DisplayObject displayObject in displayObjects.ToArray())
-			{
-				displayObject.update();
-			}
+			root.update();
 		}
 
 		public virtual void onGUI()
@@ -64,10 +65,7 @@ namespace DeepThought
 					GUI.skin = skinItem.Value.GUISkin;
 				}
 			}
-			foreach (DisplayObject displayObject in ComponentGroup.inDisplayOrder(displayObjects))
-			{
-				displayObject.onGUI();
-			}
+			root.onGUI();
 		}
 
 		/// <summary>Called by the buttons created with it as their click function.</summary>
@@ -79,44 +77,27 @@ namespace DeepThought
 		public void addComponentGroup(ComponentGroup group)
 		{
 			group.parentScreen = this;
-			add(group);
+			root.addChild(group);
 		}
 
 		public ComponentGroup createGroup(string name, Rect box, string styleName)
 		{
-			ComponentGroup group = new ComponentGroup();
-			group.init(name, this, box, string.Empty, styleName);
-			add(group);
-			return group;
+			return root.createGroup(name, box, styleName);
 		}
 
 		public ButtonSuperclass createButton(string name, Rect box, string styleName)
 		{
-			return createButton(name, box, styleName, string.Empty, null);
+			return root.createButton(name, box, styleName);
 		}
 
 		public ButtonSuperclass createButton(string name, Rect box, string styleName, string text, ButtonSuperclass.ClickReturnFunction clickFunction)
 		{
-			ButtonSuperclass button = new ButtonSuperclass();
-			button.init(name, box, styleName, text, clickFunction);
-			button.parentScreen = this;
-			add(button);
-			return button;
+			return root.createButton(name, box, styleName, text, clickFunction);
 		}
 
 		public AnimatedComponentGroup createAnimation(string name, Rect box, string styleName, int fps)
 		{
-			AnimatedComponentGroup animation = new AnimatedComponentGroup();
-			animation.init(name, this, box, string.Empty, styleName);
-			animation.changeFPS(fps);
-			add(animation);
-			return animation;
-		}
-
-		private void add(DisplayObject displayObject)
-		{
-			displayObject.displayIndex = nextDisplayIndex++;
-			displayObjects.Add(displayObject);
+			return root.createAnimation(name, box, styleName, fps);
 		}
 
 		protected static Object Instantiate(Object original)
