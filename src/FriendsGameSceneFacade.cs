@@ -64,8 +64,6 @@ public class FriendsGameSceneFacade : GameSceneFacade
 	public void signedInSuccess()
 	{
 		dispatchEvent("LoginConfirmScreen.signInSuccess");
-		
-		loadGame();
 	}
 	
 	

@@ -193,6 +193,7 @@ public class GameControllerFacade : TreeItem {
 		if (!isGameRunning) return;
 		
 		isSafeToClick	= true;
+		numberOfMiniGamesPlayed++;
 		
 		// Finished washing, move on to the hair game
 		if (miniGameMode == "wash") {

@@ -291,6 +291,7 @@ public class MiniGameScreen : FriendsScreen {
                 gameIconCut.setVisiblity(true);
                 gameIconCut.show();
 
+                cutHolder.setVisiblity(true);
                 cutAnimGroup.setVisiblity(true);
 				cutAnimGroup.changeFPS(60);
                 

@@ -68,7 +68,7 @@ public class JobTests
 		Assert.Contains("Application.ExternalEval: openSignIn();", d.Log);
 		Assert.False(Game.isGameRunning);
 		d.Run("signin player", "send KickStart OnLEGOSignInComplete 1", "wait 1");
-		Assert.Contains("LOAD GAME ID: salon", d.Log);
+		Assert.Single(System.Text.RegularExpressions.Regex.Matches(d.Log, "LOAD GAME ID: salon"));
 		Assert.Equal(4, Player.Score);
 		Assert.Contains("Friend Avatar added - Emma", d.Log);
 		Assert.True(Game.isGameRunning);
@@ -103,6 +103,8 @@ public class JobTests
 		d.Start("web");
 		d.Run("wait 3");
 		int balance = LUFAPI.StandIn.Balance;
+		// This seed's first customer wants the cut, so the scissors show.
+		UnityEngine.Random.seed = 2;
 		d.Click("DUG_btnPlay", 6);
 		Assert.True(Visible("StyleLikeScreen"));
 		string friend = Facades<SalonControllerFacade>.Instance.CustomerAvatar.avatar.avatarName;
@@ -111,8 +113,9 @@ public class JobTests
 
 		d.Click("DUG_btnConfirm");
 		Assert.True(Visible("IntroScreen"));
-		d.Run("wait 4");
+		d.Run("key Escape", "wait 1");
 		Assert.True(Visible("MiniGameScreen"));
+		Assert.False(Visible("IntroScreen"));
 		Assert.Equal("wash", Game.miniGameMode);
 		d.Run("hold 300 300");
 		d.Scrub();
@@ -121,6 +124,7 @@ public class JobTests
 
 		d.Click(Game.targetGameItemH == "cut" ? "SLN_btnCut" : Game.targetGameItemH == "brush" ? "SLN_btnBrush" : "SLN_btnBlowdry");
 		Assert.Equal(Game.targetGameItemH, Game.miniGameMode);
+		Assert.Contains(GUI.LastPass, r => r.StyleName == "SLN_Scissors" && r.Alpha > 0);
 		d.Scrub();
 		d.Run("wait 2");
 		Assert.True(Game.didSelectCorrectHair);
@@ -147,6 +151,7 @@ public class JobTests
 		Assert.True(Visible("DaySummaryScreen"));
 		Assert.Contains(GUI.LastPass, r => r.StyleName == "DUG_numberText" && r.Text == "1");
 		Assert.Equal(balance + 1, LUFAPI.StandIn.Balance);
+		Assert.Contains("Mini Games Completed 3", d.Log);
 
 		d.Click("DUG_btnConfirm");
 		Assert.True(Visible("MainMenu"));
