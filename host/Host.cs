@@ -139,7 +139,13 @@ public class Host
 	public static int Main(string[] args)
 	{
 		string player = args.Contains("--phone") ? "phone" : "web";
-		string script = args.FirstOrDefault(a => !a.StartsWith("--"));
+		// --user NAME: the web page has NAME signed in before the game starts.
+		int user = Array.IndexOf(args, "--user");
+		if (user >= 0)
+		{
+			LUFAPI.StandIn.SignIn(args[user + 1]);
+		}
+		string script = args.Where((a, i) => !a.StartsWith("--") && (user < 0 || i != user + 1)).FirstOrDefault();
 		TextReader input = script == null ? Console.In : new StreamReader(script);
 		Host host = new Host(player);
 		string line;

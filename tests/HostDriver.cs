@@ -27,11 +27,12 @@ sealed class HostDriver : IDisposable
 
 	/// <summary>
 	/// Starts the game (again): a new host on the same save files, with the framework's and the game's
-	/// singletons forgotten as in a new process (Host resets only the engine stand-in).
+	/// singletons and the saves read so far forgotten as in a new process (Host resets only the engine stand-in).
 	/// </summary>
 	public void Start(string player)
 	{
 		Unit.ForgetSingletons();
+		LUFAPI.net.stateservice.StateServer.Forget();
 		UnityEngine.Random.seed = 1;
 		Host = new Host(player) { Output = log };
 	}

@@ -58,7 +58,9 @@ public class JobTests
 	public void SignInPromptYesLetsThePageSignInThenLoadsAndStartsAGame()
 	{
 		using HostDriver d = new HostDriver();
+		LUFAPI.StandIn.SignIn("player");
 		LUFAPI.net.friends.FriendsServer.Balance = 4;
+		LUFAPI.StandIn.SignOut();
 		d.Start("web");
 		d.Run("wait 3");
 		d.Click("DUG_btnPlay");
@@ -92,8 +94,8 @@ public class JobTests
 	}
 
 	/// <summary>
-	/// A day on the web, signed in: the first customer done right (intro cut scene played), the next one
-	/// arriving, the day's end fading to black, the summary, the deposit; then the next start loads it.
+	/// A day on the web, signed in: the first customer done right (intro skipped), the next one arriving, the
+	/// day's end fading to black, the summary, the deposit; then the user's next start loads it, and another user's doesn't.
 	/// </summary>
 	[Fact]
 	public void SalonDayEarnsDepositsAndIsLoadedOnTheNextStart()
@@ -145,7 +147,7 @@ public class JobTests
 
 		for (int i = 0; i < 300 && !Visible("TransitionScreen"); i++) d.Run("wait 1");
 		d.Run("wait 1");
-		Assert.Contains(GUI.LastPass, r => r.Kind.Contains("Texture") && r.Rect.width > Screen.width && r.Alpha > 0);
+		Assert.Contains(GUI.LastPass, r => r.Kind.Contains("Texture") && r.Rect.width > Screen.width && r.Alpha == 1);
 		d.Run("wait 4");
 		Assert.False(Visible("TransitionScreen"));
 		Assert.True(Visible("DaySummaryScreen"));
@@ -163,6 +165,13 @@ public class JobTests
 		Assert.NotNull(HostDriver.Button("DUG_btnFreestyle"));
 		Assert.False(Facades<HelpFacade>.Instance.needsHelp(HelpFacade.FIRST_GO));
 		Assert.Equal(balance + 1, Player.Score);
+
+		d.Run("quit");
+		LUFAPI.StandIn.SignIn("bea");
+		d.Start("web");
+		d.Run("wait 3");
+		Assert.Null(HostDriver.Button("DUG_btnFreestyle"));
+		Assert.Equal(0, Player.Score);
 		Assert.DoesNotContain("Exception", d.Log);
 	}
 

@@ -1,18 +1,31 @@
 // Stand-in for the currency and friends services (the servers behind GetBalance / DepositCurrency / WithdrawCurrency / GetFriendshipList).
 using System.IO;
 using System.Xml;
+using LUFAPI.net.stateservice;
 using LUFAPI.utils;
 
 namespace LUFAPI.net.friends
 {
 	/// <summary>
-	/// The balance lives in memory, starting at 0. The friends come from friends.txt next to
+	/// The signed-in user's balance is kept in the state service's file, starting at 0. The friends come from friends.txt next to
 	/// LUFAPI.dll: one friend a line, already entity-escaped; blank lines and lines starting with
 	/// '#' are skipped.
 	/// </summary>
 	public static class FriendsServer
 	{
-		public static int Balance;
+		public static int Balance
+		{
+			get
+			{
+				XmlElement balance = StateServer.Find("balance");
+				return balance == null ? 0 : int.Parse(balance.InnerText);
+			}
+			set
+			{
+				(StateServer.Find("balance") ?? StateServer.Add("balance")).InnerText = value.ToString();
+				StateServer.Write();
+			}
+		}
 
 		public static string FriendsFile
 		{

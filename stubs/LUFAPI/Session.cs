@@ -6,7 +6,7 @@ namespace LUFAPI.comm
 	/// </summary>
 	public static class Session
 	{
-		public const string LoginPage = "http://localhost/lego-sign-in";
+		public const string LoginPage = "http://localhost/sign-in";
 
 		public static string UserName;
 

@@ -7,7 +7,7 @@ namespace LUFAPI
 {
 	/// <summary>
 	/// The host's handle on the in-process servers behind the requests: who is signed in, where the
-	/// state service keeps its saves, and the currency balance.
+	/// state service keeps its saves and the balances, and the signed-in user's balance.
 	/// </summary>
 	public static class StandIn
 	{
@@ -34,11 +34,10 @@ namespace LUFAPI
 			get { return FriendsServer.Balance; }
 		}
 
-		/// <summary>Signs out, empties the balance and forgets the saves read so far (the state file stays).</summary>
+		/// <summary>Signs out and forgets the saves and balances read so far (the state file stays).</summary>
 		public static void Reset()
 		{
 			SignOut();
-			FriendsServer.Balance = 0;
 			StateServer.Forget();
 		}
 	}

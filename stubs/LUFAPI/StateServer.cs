@@ -1,14 +1,17 @@
-// Stand-in for the state service (the server behind SaveState / GetState): keeps the latest save of each game id in a file.
+// Stand-in for the state service (the server behind SaveState / GetState): keeps each user's latest save of each game id in a file.
 using System;
 using System.IO;
 using System.Xml;
+using LUFAPI.comm;
 using LUFAPI.utils;
 
 namespace LUFAPI.net.stateservice
 {
 	/// <summary>
-	/// The file holds one element per game id, with the saved document's text as it was given:
-	/// &lt;stateService&gt;&lt;state gameId="..." version="2" stage="0"&gt;(document text)&lt;/state&gt;&lt;/stateService&gt;
+	/// The file holds one element per user and game id, with the saved document's text as it was given, and the
+	/// currency server's balance of each user:
+	/// &lt;stateService&gt;&lt;state user="..." gameId="..." version="2" stage="0"&gt;(document text)&lt;/state&gt;
+	/// &lt;balance user="..."&gt;3&lt;/balance&gt;&lt;/stateService&gt;
 	/// </summary>
 	public static class StateServer
 	{
@@ -39,13 +42,12 @@ namespace LUFAPI.net.stateservice
 		/// <summary>Stores the document text as the game id's latest save and answers with its version.</summary>
 		public static string Save(string gameId, string document, int version, int stage)
 		{
-			XmlElement state = find(gameId);
+			checkedId(gameId);
+			XmlElement state = Find("state", gameId);
 			if (state == null)
 			{
-				state = Saves.CreateElement("state");
-				state.SetAttribute("gameId", gameId);
+				state = Add("state", gameId);
 				state.SetAttribute("version", "0");
-				Saves.DocumentElement.AppendChild(state);
 			}
 			if (version == 0)
 			{
@@ -54,8 +56,8 @@ namespace LUFAPI.net.stateservice
 			state.SetAttribute("version", version.ToString());
 			state.SetAttribute("stage", stage.ToString());
 			state.InnerText = document;
-			Saves.Save(filePath);
-			Log.Write("state service saved " + gameId + " version " + version + " to " + filePath);
+			Write();
+			Log.Write("state service saved " + gameId + " version " + version + " for " + Session.UserName + " to " + filePath);
 
 			return reply(state, false);
 		}
@@ -63,7 +65,8 @@ namespace LUFAPI.net.stateservice
 		/// <summary>Answers with the game id's save (version 0: the latest), or with nothing when there is none.</summary>
 		public static string Load(string gameId, int version)
 		{
-			XmlElement state = find(gameId);
+			checkedId(gameId);
+			XmlElement state = Find("state", gameId);
 			if (state == null || (version != 0 && state.GetAttribute("version") != version.ToString()))
 			{
 				return string.Empty;
@@ -88,17 +91,33 @@ namespace LUFAPI.net.stateservice
 			return reply.OuterXml;
 		}
 
-		private static XmlElement find(string gameId)
+		/// <summary>The signed-in user's element of that name (and game id), or null.</summary>
+		internal static XmlElement Find(string name, string gameId = null)
 		{
-			checkedId(gameId);
-			foreach (XmlElement state in Saves.DocumentElement.GetElementsByTagName("state"))
+			foreach (XmlElement element in Saves.DocumentElement.GetElementsByTagName(name))
 			{
-				if (state.GetAttribute("gameId") == gameId)
+				if (element.GetAttribute("user") == Session.UserName && (gameId == null || element.GetAttribute("gameId") == gameId))
 				{
-					return state;
+					return element;
 				}
 			}
 			return null;
+		}
+
+		internal static XmlElement Add(string name, string gameId = null)
+		{
+			XmlElement element = Saves.CreateElement(name);
+			element.SetAttribute("user", Session.UserName);
+			if (gameId != null)
+			{
+				element.SetAttribute("gameId", gameId);
+			}
+			return (XmlElement)Saves.DocumentElement.AppendChild(element);
+		}
+
+		internal static void Write()
+		{
+			Saves.Save(filePath);
 		}
 
 		private static void checkedId(string gameId)

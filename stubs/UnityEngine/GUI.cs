@@ -47,6 +47,7 @@ namespace UnityEngine
         {
             current = new List<GUIRecord>();
             groups.Clear();
+            color = Color.white;
             passClick = queuedClick;
             queuedClick = null;
         }
