@@ -18,8 +18,6 @@ public class Host
 	public Host(string player)
 	{
 		Engine.Reset();
-		// The game writes and reads its saved numbers with the current culture.
-		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Application.isEditor = false;
 		Application.isWebPlayer = player == "web";
 		Application.platform = player == "web" ? RuntimePlatform.WindowsWebPlayer : RuntimePlatform.IPhonePlayer;

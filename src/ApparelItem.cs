@@ -2,6 +2,7 @@ using DeepThought;
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 using System.Xml;
@@ -179,7 +180,7 @@ public class ApparelItem : TreeItem
 		saveString += "<IsNIS>" + this.IsNotInStandalone + "</IsNIS>";
 		saveString += "<IsV>" + this.IsVisible + "</IsV>";
 		saveString += "<IsO>" + this.IsOwned + "</IsO>";
-		saveString += "<c>" + this.Color.r + "," + this.Color.g + "," + this.Color.b + "," + this.Color.a + "</c>";
+		saveString += "<c>" + FormattableString.Invariant($"{this.Color.r},{this.Color.g},{this.Color.b},{this.Color.a}") + "</c>";
 		saveString += "<l>" + this.location + "</l>";
 		// Paths are stored relative to location, and load puts the prefix back. An empty
 		// materialLocation is written as an empty tag.
@@ -215,9 +216,8 @@ public class ApparelItem : TreeItem
 			this.mesh = meshItem.Value.GetValue<GameObject>();
 		}
 		
-		// Takes every digit in the mesh path and joins them, so a digit anywhere in location or
-		// the folder name ends up in the ID; a path with no digits makes int.Parse throw.
-		this.meshID = int.Parse(ExtractNumbers(this.meshLocation));
+		// The saved ID, -1 for an item with no mesh.
+		this.meshID = int.Parse(node["meshID"].InnerText);
 		if (this.materialLocation.Length > 0) {
 			// Throws if the material path is not found in the facade.
 			this.material = new Material(FacadeManager.Instance.getItem(this.materialLocation).Value.Material);
@@ -226,10 +226,8 @@ public class ApparelItem : TreeItem
 		this.MoneyValue = int.Parse(node["MV"].InnerText);
 		this.BodyPartID = int.Parse(node["BP"].InnerText);
 		string[] colorFromValue = node["c"].InnerText.Split(','); 
-		// float.Parse follows the current culture, while saveString writes the float with the
-		// current culture too, so a save read on a machine with a comma decimal separator may
-		// split wrongly.
-		this.Color = new Color(float.Parse(colorFromValue[0]), float.Parse(colorFromValue[1]), float.Parse(colorFromValue[2]), float.Parse(colorFromValue[3]));
+		// Written and read with the invariant culture, so a comma decimal separator cannot split a part.
+		this.Color = new Color(float.Parse(colorFromValue[0], CultureInfo.InvariantCulture), float.Parse(colorFromValue[1], CultureInfo.InvariantCulture), float.Parse(colorFromValue[2], CultureInfo.InvariantCulture), float.Parse(colorFromValue[3], CultureInfo.InvariantCulture));
 		
 		this.IsNotInStandalone = bool.Parse(node["IsNIS"].InnerText);
 		this.IsLocked = bool.Parse(node["IsL"].InnerText);

@@ -76,9 +76,7 @@ public class AvatarFacade: TreeItem
 		} else {
 			this.avatarItems.Add(newItem.avatarName, newItem);
 		}
-		if (newItem.avatarName != "Default" && newItem.avatarName != "Nina") {
-			// A name already in the catalogue is added to avatarKeys again, so it is picked more
-			// often at random.
+		if (newItem.avatarName != "Default" && newItem.avatarName != "Nina" && !this.avatarKeys.Contains(newItem.avatarName)) {
 			this.avatarKeys.Add(newItem.avatarName);
 		}
 	}

@@ -2,6 +2,7 @@ using DeepThought;
 
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 using System.Xml;
 using System.Xml.Serialization;
@@ -199,6 +200,7 @@ public class AvatarItem: TreeItem
 			} else {
 				Material[] newFaceMaterials = apparelItem.mesh.renderer.materials;
 				this.Face.mesh.renderer.materials = new Material[] { newFaceMaterials[0], newFaceMaterials[1], newFaceMaterials[2] };
+				this.faceMaterials = new List<Material> { newFaceMaterials[0], newFaceMaterials[1], newFaceMaterials[2] };
 			}
 			break;
 		}
@@ -334,12 +336,12 @@ public class AvatarItem: TreeItem
 	
 	private	string col(Color _col)
 	{
-		return _col.r + "," + _col.g + "," + _col.b + "," + _col.a;
+		return FormattableString.Invariant($"{_col.r},{_col.g},{_col.b},{_col.a}");
 	}
 	
 	private	Color col(string _col)
 	{
 		string[] colorFromString = _col.Split(',');
-		return new Color(float.Parse(colorFromString[0]), float.Parse(colorFromString[1]), float.Parse(colorFromString[2]), float.Parse(colorFromString[3]));
+		return new Color(float.Parse(colorFromString[0], CultureInfo.InvariantCulture), float.Parse(colorFromString[1], CultureInfo.InvariantCulture), float.Parse(colorFromString[2], CultureInfo.InvariantCulture), float.Parse(colorFromString[3], CultureInfo.InvariantCulture));
 	}
 }

@@ -52,11 +52,10 @@ public class CameraMotion : MonoBehaviour, ICameraScript
 	/// </summary>
 	public void TransitionToMovingCamera(Camera toCamera, bool positionOnly, float time)
 	{
-		// Logs but does not return, so a null camera is stored and the next Update fails on
-		// movingEndCam.transform.
 		if(toCamera == null)
 		{
 			Debug.LogError("Cannot transition to a null camera!");
+			return;
 		}
 		
 		this.movingEndCam = toCamera;

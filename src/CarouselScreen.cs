@@ -201,9 +201,8 @@ public class CarouselScreen : FriendsScreen
 
             //instantiate
             GameObject instance = item.createGameObject();
-            // 360 / numberOfItems is integer division, so 18 items give 20 degrees per slot but 7
-            // items give 51 rather than 51.43. A count of zero here would throw a divide-by-zero.
-            instance.transform.eulerAngles = new Vector3(0f, i2 * (360 / numberOfItems), 0f);
+            // 18 items give 20 degrees per slot, 7 items 51.43.
+            instance.transform.eulerAngles = new Vector3(0f, i2 * (360f / numberOfItems), 0f);
             carouselScript.placeObjectAt(instance, i2);
 
             if (gameControllerFacade.carouselMode == "Hairs")

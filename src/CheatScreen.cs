@@ -125,6 +125,7 @@ public class CheatScreen : FriendsScreen
         //### FOREGROUND
         carouselGroup.currentAlpha = 0f;
         carouselGroup.move(screenSize, tweenSpeed, 1f);
+        background.move(screenSize, tweenSpeed, 1f);
 
         doDisplayBack = true;
         doDisplaySubmit = true;

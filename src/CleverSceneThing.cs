@@ -273,8 +273,8 @@ public class CleverSceneThing : MonoBehaviour
 		targetTransitioning = true;
 		targetStateTransitionTimer = 0;
 		targetStateTransitionTime = transitionTimeReturn;
-		// The return trip starts from where the target is now.
-		startPosition = target.position;
+		// The return trip starts from where the object is now.
+		startPosition = transform.position;
 		targetPosition = originalPosition;;
 	}
 			

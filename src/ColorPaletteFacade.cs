@@ -47,7 +47,7 @@ public class ColorPaletteFacade: TreeItem
 
 	public void setColor(int index, Color color)
 	{
-		setColor(index, color.r + "," + color.g + "," + color.b + "," + color.a);
+		setColor(index, FormattableString.Invariant($"{color.r},{color.g},{color.b},{color.a}"));
 	}
 
 	

@@ -8,8 +8,8 @@ public class ControllerManager
 		return Object.FindObjectsOfType(typeof(ControllerProvider)) as ControllerProvider[];
 	}
 	/// <summary>
-	/// The type must be a GameObject type, since each result is cast to GameObject. Objects without
-	/// a ControllerProvider are skipped, and the array is trimmed to the number found.
+	/// The type is a component type; each result's GameObject is searched for its ControllerProvider.
+	/// Objects without a ControllerProvider are skipped, and the array is trimmed to the number found.
 	/// </summary>
 	private static ControllerProvider[] FindByType(System.Type type)
 	{
@@ -28,7 +28,7 @@ public class ControllerManager
 		
 		foreach(Object o in objects)
 		{
-			ControllerProvider cp = ((GameObject)o).GetComponent(typeof(ControllerProvider)) as ControllerProvider;
+			ControllerProvider cp = ((Component)o).GetComponent(typeof(ControllerProvider)) as ControllerProvider;
 			
 			if(cp!=null)
 			{

@@ -397,8 +397,8 @@ public class FriendsGameSceneFacade : GameSceneFacade
 			xml.XmlResolver = null;
 			
 			// Friend entries arrive entity-escaped and are unescaped here before parsing; "&amp;"
-			// is replaced first, so "&amp;lt;" becomes "<".
-			var newFriendString = friend.Replace("&amp;","&").Replace("&lt;","<").Replace("&gt;",">").Replace("&quot;","\"");
+			// is replaced last, so "&amp;lt;" becomes "&lt;".
+			var newFriendString = friend.Replace("&lt;","<").Replace("&gt;",">").Replace("&quot;","\"").Replace("&amp;","&");
 			
 			var avatarName = "no name";
 			var newAvatar = avatarFacade["Nina"].getCopy();

@@ -110,13 +110,13 @@ public class FriendsScreenFacade : ScreenFacade
     {
         base.update();
 	
-        // Exact float equality is the stop test, so the fade runs until SmoothStep lands on the
-        // target exactly.
+        // The fade snaps to its target once within 0.01, since SmoothStep only approaches it.
         if (audioAlpha != audioTargetAlpha)
         {
             // Time.deltaTime * 10 is the interpolation fraction; at 60 frames it is about 0.17 per
             // frame, so the fade takes a fraction of a second.
             audioAlpha = Mathf.SmoothStep(audioAlpha, audioTargetAlpha, Time.deltaTime * 10);
+            if (Mathf.Abs(audioAlpha - audioTargetAlpha) < 0.01f) audioAlpha = audioTargetAlpha;
         }
     }
     #endregion

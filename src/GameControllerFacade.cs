@@ -454,9 +454,9 @@ public class GameControllerFacade : TreeItem {
             	itemHitName   	= string.Empty;
 			} else {
 				dispatchEvent ("Salon." + prefix + "highlight_" + itemHitName);
-				// GetMouseButton is true on every frame the button is held, so click events repeat
-				// for as long as it stays down.
-				if (Input.GetMouseButton (0)) {
+				// GetMouseButtonDown is true on the frame the button goes down only, so holding it
+				// clicks once.
+				if (Input.GetMouseButtonDown (0)) {
 					dispatchEvent ("Salon." + prefix + "click_general");
                 	dispatchEvent ("Salon." + prefix + "click_" + itemHitName);
             	}

@@ -129,7 +129,7 @@ public class GameItem_Avatar : GameItem {
                 // Face meshes are the only children left active. They get three materials on the
                 // friends shader, and slots 0 and 2 are later tinted for eye and lip colour.
                 child.active = true;
-                child.renderer.materials = new Material[3];
+                child.renderer.materials = new Material[] { new Material(Shader.Find(friendsShaderName)), new Material(Shader.Find(friendsShaderName)), new Material(Shader.Find(friendsShaderName)) };
                 child.renderer.materials[0].shader = Shader.Find(friendsShaderName);
                 child.renderer.materials[1].shader = Shader.Find(friendsShaderName);
                 child.renderer.materials[2].shader = Shader.Find(friendsShaderName);
@@ -330,8 +330,6 @@ public class GameItem_Avatar : GameItem {
                 girlPrefab.animation[ animationName ].time = 0;
                 girlPrefab.animation[ animationName ].normalizedTime = 0;
                 girlPrefab.animation[ animationName ].speed = 0;
-                // takePhoto is an iterator, so this call only creates it and runs none of its
-                // body.
                 takePhoto();
                 break;
         }
@@ -367,6 +365,7 @@ public class GameItem_Avatar : GameItem {
         RenderTexture.active = null;
         Destroy(renderTexture);
         byte[] data = texture.EncodeToPNG();
+        Destroy(texture);
         Facades<PlayerDataFacade>.Instance.avatarImage = Convert.ToBase64String(data);
         if (Application.isEditor) {
             string dateTime = DateTime.Now.ToString("yyyy-MM-dd_HH-mm-ss");
@@ -673,11 +672,12 @@ public class GameItem_Avatar : GameItem {
             }
         }
 
-        // A node with a custom event halts the walk and dispatches that event. Walking resumes
-        // only through a "nextWalkNode" event.
+        // A node with a custom event halts the walk there and dispatches that event. Walking
+        // resumes from the next node only through a "nextWalkNode" event.
         if (PathHolder.nodes[currentNode].customEvent.Length > 0) {
             state = "nodeHit";
-            stopNodeWalk();
+            animationName = DEFAULT_IDLE;
+            isWalking = false;
             treeItemReference.dispatchEvent(PathHolder.nodes[currentNode].customEvent);
         }else{
             setWalkTarget(PathHolder.nodes[currentNode]);

@@ -106,9 +106,10 @@ public class HintScreen : FriendsScreen
         {
             iconLeft.setButtonSkin("SLN_icon_" + gameControllerFacade.targetGameItemA);
             iconRight.setButtonSkin("SLN_icon_" + gameControllerFacade.targetGameItemL);
-            // In this branch the icons keep whatever boxes they had before, only the bubbles move.
             if (!gameControllerFacade.isSafeToClick)
             {
+                iconLeft.containingBox = leftIconRect;
+                iconRight.containingBox = rightIconRect;
                 bubbleLeft.containingBox = bubbleLeftRect;
                 bubbleRight.containingBox = bubbleRightRect;
             }

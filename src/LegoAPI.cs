@@ -220,9 +220,8 @@ public class LegoAPI : TreeItem
         case ELastRequest.DEPOSIT:
           DepositCurrency(currentDeposit, onDepositSuccess, onDepositFail);
           break;
-        // A failed friends-list request is not resent here, so attempts grows on each failure
-        // until the limit and only then calls onFriendshipListFail.
         case ELastRequest.FRIENDSHIPLIST:
+          GetFriendshipList(onFriendshipListSuccess, onFriendshipListFail);
           break;
 
       }
@@ -355,6 +354,7 @@ public class LegoAPI : TreeItem
 	  }
 	  Debug.Log(" *********** UserSignedIn ************* ");
 	  isSignedIn = ESignedIn.SIGNED_IN;
+    attempts = 1;
     lastRequest = ELastRequest.NOTHING;
     onLoggedInSuccess();
   }

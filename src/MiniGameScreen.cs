@@ -346,13 +346,12 @@ public class MiniGameScreen : FriendsScreen {
             helpArrowRotateMouse.show();
         }
 
-        // Sweep shares the cut help flag for showing its arrow, though completion marks
-        // MINI_GAME_SWEEP as used.
-        if (gameMode == "sweep" && helpFacade.needsHelp(HelpFacade.MINI_GAME_CUT))
+        if (gameMode == "sweep" && helpFacade.needsHelp(HelpFacade.MINI_GAME_SWEEP))
         {
             helpArrowLeftRight.show();
         }
 
+        oldMousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
         isPlaying = true;
     }
 	
@@ -372,8 +371,7 @@ public class MiniGameScreen : FriendsScreen {
         
 		Vector2 mousePos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
 		
-		// oldMousePos is not reset on show, so the first frame can count the jump from wherever
-		// the mouse last was.
+		// oldMousePos is set where play starts, so only moves made during play count.
 		Vector2 mouseMoved = oldMousePos - mousePos;
 		oldMousePos = mousePos;
         

@@ -17,9 +17,9 @@ public class OrbitCamera : MonoBehaviour {
 	
 	void Update () {
 		
-		// Turns to face the target each frame without moving; target must be set, which usePlayer
-		// prevents by clearing it in Start.
-		if(orbiting)
+		// Turns to face the target each frame without moving; with no target (usePlayer clears it
+		// in Start) it stays as it is.
+		if(orbiting && target != null)
 		{
 			Vector3 worldPosition = transform.position;
 			

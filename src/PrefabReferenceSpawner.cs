@@ -113,7 +113,7 @@ public class PrefabReferenceSpawner : MonoBehaviour
 		prefab.SendMessage("Fling", FlingVelocity, SendMessageOptions.DontRequireReceiver);
 		
 		GameSceneFacade gameSceneFacade = FacadeManager.Instance.getItem("facades.gameSceneFacade") as GameSceneFacade;
-		gameSceneFacade.registerAnyObject(gameObject);
+		gameSceneFacade.registerAnyObject(prefab);
 		if(spawnParent != null)
 			prefab.transform.parent = spawnParent.transform;
 	}	

@@ -20,7 +20,7 @@ public class SenderList
 				PrefabInstance prefabInstance = (PrefabInstance)_sender.GetComponent(typeof(PrefabInstance));
 
 
-				if(prefabInstance != null)
+				if(prefabInstance != null && prefabInstance.instance == sender)
 				{
 					return true; // Accept and return this only
 				}

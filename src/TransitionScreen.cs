@@ -61,8 +61,9 @@ public class TransitionScreen : ScreenSuperclass
                 break;
 
 			case "setToBlack":
-				// Covers the screen at once, with no fade.
+				// Covers the screen at once, with no fade, and keeps it covered.
 				fadeAlpha = 0;
+				targetAlpha = 0;
                 fadeColour = new Color(0, 0, 0);
                 break;
 

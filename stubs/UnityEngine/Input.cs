@@ -18,12 +18,16 @@ namespace UnityEngine
     {
         static Vector3 mouse;
         static readonly bool[] buttons = new bool[3];
+        static readonly bool[] buttonsDown = new bool[3];
         static readonly HashSet<KeyCode> keysUp = new HashSet<KeyCode>();
 
         // Pixels, y up from the bottom of the screen.
         public static Vector3 mousePosition { get { return mouse; } }
 
         public static bool GetMouseButton(int button) { return buttons[button]; }
+
+        // True during the frame the button went down only.
+        public static bool GetMouseButtonDown(int button) { return buttonsDown[button]; }
 
         public static bool GetKeyUp(KeyCode key) { return keysUp.Contains(key); }
 
@@ -34,6 +38,7 @@ namespace UnityEngine
         {
             if (buttons[button] == down) return;
             buttons[button] = down;
+            buttonsDown[button] = down;
         }
 
         // GetKeyUp(key) is true during the next frame only.
@@ -42,6 +47,7 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             keysUp.Clear();
+            for (int i = 0; i < 3; i++) buttonsDown[i] = false;
         }
 
         internal static void Clear()

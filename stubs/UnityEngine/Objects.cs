@@ -195,6 +195,7 @@ namespace UnityEngine
         public ParticleSystem particleSystem { get { return owner.particleSystem; } }
         public Rigidbody rigidbody { get { return owner.rigidbody; } }
 
+        public Component GetComponent(Type type) { return owner.GetComponent(type); }
         public T[] GetComponentsInChildren<T>() { return owner.GetComponentsInChildren<T>(); }
     }
 

@@ -80,15 +80,8 @@ namespace UnityEngine
         }
         public Material[] materials
         {
-            // The renderer hands out a material for every slot, an empty one too.
-            get
-            {
-                for (int i = 0; i < sharedMaterials.Length; i++)
-                {
-                    if (sharedMaterials[i] == null) sharedMaterials[i] = new Material(Shader.Find("Diffuse"));
-                }
-                return (Material[])sharedMaterials.Clone();
-            }
+            // An empty slot stays empty.
+            get { return (Material[])sharedMaterials.Clone(); }
             set { sharedMaterials = (Material[])value.Clone(); }
         }
 
