@@ -71,11 +71,11 @@ sealed class HostDriver : IDisposable
 		Run("wait 1");
 	}
 
-	/// <summary>Clicks where a scene object (its point that far above its origin) shows through the selected camera.</summary>
-	public void ClickWorld(string objectName, float above = 0)
+	/// <summary>Clicks (or holds) where a scene object (its point that far above its origin) shows through the selected camera.</summary>
+	public void ClickWorld(string objectName, float above = 0, string command = "click")
 	{
 		Vector3 p = GameItem_CameraManager.GetSelectedCamera().WorldToScreenPoint(GameObject.Find(objectName).transform.position + Vector3.up * above);
-		Run(FormattableString.Invariant($"click {p.x} {Screen.height - p.y}"), "wait 1");
+		Run(FormattableString.Invariant($"{command} {p.x} {Screen.height - p.y}"), "wait 1");
 	}
 
 	public void Dispose()

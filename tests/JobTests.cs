@@ -27,9 +27,14 @@ public class JobTests
 		d.Run("wait 3");
 		Assert.True(Visible("MainMenu"));
 		Assert.False(Visible("SplashScreen"));
+		Assert.DoesNotContain(GUI.LastPass, r => r.Kind.Contains("Texture") && r.Rect.width > Screen.width);
 		Assert.NotNull(HostDriver.Button("DUG_btnPlay"));
 		Assert.Null(HostDriver.Button("DUG_btnFreestyle"));
 		Assert.Null(HostDriver.Button("GEN_btnMap"));
+		// Holding the button over an item is one click: one roll for the bonus.
+		d.ClickWorld("AccessoryStand", 0, "hold");
+		d.Run("wait 3", "release");
+		Assert.InRange(Player.Score, 0, 1);
 		d.Click("DUG_FriendsLogo");
 		Assert.Contains("Application.OpenURL: http://www.example.com/games", d.Log);
 		Assert.DoesNotContain("Exception", d.Log);
@@ -109,13 +114,15 @@ public class JobTests
 		UnityEngine.Random.seed = 2;
 		d.Click("DUG_btnPlay", 6);
 		Assert.True(Visible("StyleLikeScreen"));
+		Assert.DoesNotContain(GUI.LastPass, r => r.StyleName.StartsWith("DUG_btnAudio") && r.Alpha > 0);
 		string friend = Facades<SalonControllerFacade>.Instance.CustomerAvatar.avatar.avatarName;
 		Assert.Same(Facades<AvatarFacade>.Instance.getFriendAvatar(), Facades<SalonControllerFacade>.Instance.CustomerAvatar.avatar);
 		Assert.Equal(friend, HostDriver.Button("DUG_headerBar").Text);
 
 		d.Click("DUG_btnConfirm");
 		Assert.True(Visible("IntroScreen"));
-		d.Run("key Escape", "wait 1");
+		// A move before play starts is no progress.
+		d.Run("move 1020 5", "key Escape", "wait 1");
 		Assert.True(Visible("MiniGameScreen"));
 		Assert.False(Visible("IntroScreen"));
 		Assert.Equal("wash", Game.miniGameMode);
@@ -257,6 +264,9 @@ public class JobTests
 		Assert.NotEqual(before, customer.avatar.saveString());
 		d.Click("DUG_btnExit");
 		Assert.False(Visible("CheatScreen"));
+		FacadeManager.Instance.dispatchEvent("Salon.cheatView");
+		d.Run("wait 1");
+		Assert.Contains(GUI.LastPass, r => r.StyleName == "DUG_compareBG" && r.Alpha == 1);
 		Assert.DoesNotContain("Exception", d.Log);
 	}
 }

@@ -19,7 +19,7 @@ public class LegoApiTests
 	}
 
 	/// <summary>Runs the action and counts the stand-in's lines that contain the text.</summary>
-	static int Logged(string text, Action action)
+	internal static int Logged(string text, Action action)
 	{
 		TextWriter saved = Console.Out;
 		StringWriter log = new StringWriter();
@@ -69,6 +69,19 @@ public class LegoApiTests
 		Assert.Equal(3, Logged("SaveState failed", () => api.SaveSalonGame(Doc("<save/>"), () => ok++, () => fail++)));
 		Assert.Equal(2, fail);
 		Assert.Equal(1, ok);
+
+		// The friends list too, while its server cannot read its file.
+		string friends = LUFAPI.net.friends.FriendsServer.FriendsFile;
+		File.Move(friends, friends + ".off");
+		try
+		{
+			Assert.Equal(3, Logged("GetFriendshipList failed", () => api.GetFriendshipList(() => ok++, () => fail++)));
+		}
+		finally
+		{
+			File.Move(friends + ".off", friends);
+		}
+		Assert.Equal(3, fail);
 	}
 
 	[Fact]

@@ -100,6 +100,89 @@ public class SceneTests
 		Near(new Vector3(0, 0, 20), main.transform.position);
 	}
 
+	[Fact]
+	public void AnOrbitCameraWithoutATargetStaysAsItIs()
+	{
+		Unit.Reset("<data/>");
+		OrbitCamera orbit = At("Orbit", 0, 0).AddComponent<OrbitCamera>();
+		orbit.usePlayer = true;
+		orbit.target = At("target", 5, 0).transform;
+		Assert.Equal(0, LegoApiTests.Logged("Exception", () => Frames(2)));
+		Assert.True(orbit.transform.rotation == Quaternion.identity);
+	}
+
+	[Fact]
+	public void ASpawnerAnswersOnlyItsListedInstancesAndRegistersWhatItSpawns()
+	{
+		Unit.Reset("<data><facades><gameSceneFacade type=\"GameSceneFacade\"/></facades></data>");
+		PrefabReference reference = At("Ref", 0, 0).AddComponent<PrefabReference>();
+		reference.prefab = At("Balloon", 0, 0);
+		reference.Create();
+		PrefabReferenceSpawner spawner = At("Spawner", 5, 0).AddComponent<PrefabReferenceSpawner>();
+		spawner.autoSpawn = false;
+		spawner.prefabReference = reference.gameObject;
+		spawner.senderList.senders.Add(reference.gameObject);
+		Frames(1);
+		GameSceneFacade scene = (GameSceneFacade)Unit.Item("facades.gameSceneFacade");
+
+		scene.triggerEvent(At("Stranger", 0, 0), "Force Spawn", new[] { spawner.gameObject });
+		Assert.Null(spawner.LastSpawnedObject);
+		scene.triggerEvent(reference.LastInstance, "Force Spawn", new[] { spawner.gameObject });
+		Near(new Vector3(5, 0, 0), spawner.LastSpawnedObject.transform.position);
+		Assert.NotNull(scene.getGameItemReference("Ref"));
+	}
+
+	class Switch : MonoBehaviour, IController
+	{
+		public bool on = true;
+		public void EnableController() { on = true; }
+		public void DisableController() { on = false; }
+		public void DisableController(string param) { on = false; }
+	}
+
+	[Fact]
+	public void ControllersAreSwitchedByTheirComponentType()
+	{
+		Unit.Reset("<data/>");
+		GameObject withSwitch = At("withSwitch", 0, 0);
+		Switch s = withSwitch.AddComponent<Switch>();
+		withSwitch.AddComponent<ControllerProvider>().Controller = s;
+		GameObject other = At("other", 0, 0);
+		Switch o = new Switch();
+		other.AddComponent<ControllerProvider>().Controller = o;
+		ControllerManager.DisableAll(typeof(Switch));
+		Assert.False(s.on);
+		Assert.True(o.on);
+	}
+
+	[Fact]
+	public void AWalkHaltsAtANodeWithACustomEventAndGoesOnFromIt()
+	{
+		using HostDriver d = new HostDriver();
+		d.Start("phone");
+		d.Run("wait 3");
+		Unit.Events("Path.a", "Path.b");
+		GameItem_PathLocator[] nodes = new GameItem_PathLocator[3];
+		for (int i = 0; i < 3; i++)
+		{
+			nodes[i] = At("node" + i, 2 * i, 0).AddComponent<GameItem_PathLocator>();
+		}
+		nodes[0].customEvent = "Path.a";
+		nodes[1].customEvent = "Path.b";
+		GameItem_PathHolder path = At("path", 0, 0).AddComponent<GameItem_PathHolder>();
+		path.nodes = nodes;
+		GameItem_Avatar worker = Facades<SalonControllerFacade>.Instance.WorkerAvatar;
+
+		worker.startNodeWalking(path);
+		Assert.Equal(new[] { "Path.b" }, EventLog.Names);
+		Assert.False(worker.isWalking);
+		TreeItem next = new TreeItem();
+		next.getItem("event", CreationMode.Create).Value.String = "nextWalkNode";
+		worker.receiveEvent(next);
+		d.Run("wait 3");
+		Assert.InRange(Vector3.Distance(nodes[2].transform.position, worker.transform.position), 0f, worker.hitRadius);
+	}
+
 	[Theory]
 	[InlineData(AIWrapMode.None, 2f, 0f, 2f, 0f)]
 	[InlineData(AIWrapMode.PingPong, 1f, 1f, 0f, 0f)]
