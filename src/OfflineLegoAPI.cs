@@ -8,9 +8,9 @@ using LUFAPI;
 using UnityEngine;
 
 
-public class MNMNMNMNLegoAPI : TreeItem
+public class OfflineLegoAPI : TreeItem
 {
-	public static MNMNMNMNLegoAPI _instance;
+	public static OfflineLegoAPI _instance;
 	public delegate void ReturnFunction();
 
 	private LUFSettings commonGameSettings;
@@ -27,11 +27,11 @@ public class MNMNMNMNLegoAPI : TreeItem
 	/// Every construction overwrites _instance, so a second "new" replaces the shared instance
 	/// rather than adding one.
 	/// </summary>
-	public MNMNMNMNLegoAPI () {
+	public OfflineLegoAPI () {
 		_instance = this;
 	}
 
-	public static MNMNMNMNLegoAPI Instance
+	public static OfflineLegoAPI Instance
 	{
 		get
 		{
@@ -41,10 +41,10 @@ public class MNMNMNMNLegoAPI : TreeItem
 	
 	
 	// should be the only way to call createInstance
-	public static MNMNMNMNLegoAPI createInstance()
+	public static OfflineLegoAPI createInstance()
 	{
 		if( _instance == null)
-			_instance = new MNMNMNMNLegoAPI();
+			_instance = new OfflineLegoAPI();
 
 		return _instance;
 	}
