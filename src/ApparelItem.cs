@@ -151,9 +151,9 @@ public class ApparelItem : TreeItem
 	/// </summary>
 	public ApparelItem getCopy()
 	{
-		ApparelItem getCopy = new ApparelItem();
-		getCopy.load(this.saveString());
-		return getCopy;
+		ApparelItem copy = new ApparelItem();
+		copy.load(this.saveString());
+		return copy;
 	}
 	
 

@@ -209,10 +209,9 @@ public class AvatarItem: TreeItem
 
 	public AvatarItem getCopy()
 	{
-		AvatarItem getCopy = new AvatarItem();
-		string saveString = this.saveString();
-		getCopy.load(saveString);
-		return getCopy;
+		AvatarItem copy = new AvatarItem();
+		copy.load(this.saveString());
+		return copy;
 	}
 	
 

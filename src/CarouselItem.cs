@@ -8,7 +8,7 @@ using DeepThought;
 /// </summary>
 public class CarouselItem {
 
-    private TreeItem _recipeItem;
+    private TreeItem _treeItem;
     public GameObject gameObject;
     public string name = string.Empty;
 
@@ -17,8 +17,8 @@ public class CarouselItem {
     private TreeItem _moneyItem;
 
     public CarouselItem (TreeItem treeItem) {
-        _recipeItem = treeItem;
-        name = _recipeItem.Value.String;
+        _treeItem = treeItem;
+        name = _treeItem.Value.String;
         _isLockedItem = treeItem.getItem("isLocked");
         _moneyItem = treeItem.getItem("money");
     }

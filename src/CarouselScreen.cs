@@ -193,7 +193,7 @@ public class CarouselScreen : FriendsScreen
 
         carouselItems.Clear();
 
-        int i2 = 0;
+        int slotIndex = 0;
 
         foreach (CarouselItem item in items)
         {
@@ -202,16 +202,16 @@ public class CarouselScreen : FriendsScreen
             //instantiate
             GameObject instance = item.createGameObject();
             // 18 items give 20 degrees per slot, 7 items 51.43.
-            instance.transform.eulerAngles = new Vector3(0f, i2 * (360f / numberOfItems), 0f);
-            carouselScript.placeObjectAt(instance, i2);
+            instance.transform.eulerAngles = new Vector3(0f, slotIndex * (360f / numberOfItems), 0f);
+            carouselScript.placeObjectAt(instance, slotIndex);
 
             if (gameControllerFacade.carouselMode == "Hairs")
             {
-                // Hair colours cycle through the palette with a modulo, so item i2 gets palette
-                // entry i2 % numItems. With a 6-colour palette, item 7 takes colour 1.
-                instance.renderer.material.SetColor("_ClothingColor", gameControllerFacade.hairPalette.getColor(i2 % gameControllerFacade.hairPalette.numItems));
+                // Hair colours cycle through the palette with a modulo, so item slotIndex gets palette
+                // entry slotIndex % numItems. With a 6-colour palette, item 7 takes colour 1.
+                instance.renderer.material.SetColor("_ClothingColor", gameControllerFacade.hairPalette.getColor(slotIndex % gameControllerFacade.hairPalette.numItems));
             }
-            i2++;
+            slotIndex++;
         }
 
         setLocksbasedOnItem(CurrentItem);

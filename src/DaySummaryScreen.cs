@@ -75,10 +75,10 @@ public class DaySummaryScreen : FriendsScreen
 		// Runs after base.init, which sets the skin path to SKIN_PATH, so this value wins.
 		this.skinPath = Facades<ScreenFacade>.Instance.defaultSkinPath;
 		
-		float btnWidth = 373;
-		float btnHeight = 48;
-		float btnHeight2 = 141;
-		float btnWidth2 = 145;
+		float headerWidth = 373;
+		float headerHeight = 48;
+		float starHeight = 141;
+		float starWidth = 145;
 		
 		string headerString = "Well Done!";
 		// Falls back to the built-in English header when the localisation entry is absent.
@@ -88,10 +88,10 @@ public class DaySummaryScreen : FriendsScreen
 			headerString = headerStringTreeItem.Value.String;
 		}
 		
-		btnHeader = scoreGrp.createButton("btnHeader", new Rect(centreX-(btnWidth/2), 10, btnWidth, btnHeight), "DUG_headerBar", headerString, null);
+		btnHeader = scoreGrp.createButton("btnHeader", new Rect(centreX-(headerWidth/2), 10, headerWidth, headerHeight), "DUG_headerBar", headerString, null);
 		
 		starGrp = createGroup("starGrp", this.star_OFFSCREEN, "DUG_empty");
-		btnStar = starGrp.createButton("btnStar", new Rect(centreX-(btnWidth2/2), centerY-(btnHeight2/2), btnWidth2, btnHeight2), "CAF_moneyStar", string.Empty, null);
+		btnStar = starGrp.createButton("btnStar", new Rect(centreX-(starWidth/2), centerY-(starHeight/2), starWidth, starHeight), "CAF_moneyStar", string.Empty, null);
 		
 		moneyGrp = new NumberComponent();
 		addComponentGroup(moneyGrp);
@@ -99,7 +99,7 @@ public class DaySummaryScreen : FriendsScreen
 		// keeps the money box in step with it.
 		moneyGrp.init("moneyGrp", this, this.star_OFFSCREEN, SKIN_PATH, "DUG_empty");
 		// Five pixels lower than the star button so the number sits on the star graphic.
-		moneyGrp.area = new Rect(centreX-(btnWidth2/2), centerY-(btnHeight2/2) + 5, btnWidth2, btnHeight2);
+		moneyGrp.area = new Rect(centreX-(starWidth/2), centerY-(starHeight/2) + 5, starWidth, starHeight);
 	}
 	
 	public override void update(int elapsedTime)

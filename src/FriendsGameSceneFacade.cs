@@ -403,7 +403,7 @@ public class FriendsGameSceneFacade : GameSceneFacade
 			var avatarName = "no name";
 			var newAvatar = avatarFacade["Nina"].getCopy();
 			
-			var playWell = true;
+			var friendLoaded = true;
 
 			// Any parse or load error for one friend falls back to a fresh template copy, so one
 			// bad entry never stops the rest of the list.
@@ -430,12 +430,12 @@ public class FriendsGameSceneFacade : GameSceneFacade
 					}
 				}
 			}catch(System.Exception e){
-				playWell = false;
+				friendLoaded = false;
 				Debug.LogError(e.Message);
 				Debug.LogError("Prob NAME: "+avatarName);
 			}
 
-			if(playWell == false)
+			if(friendLoaded == false)
 			{
 				newAvatar = avatarFacade["Nina"].getCopy();
 			}
@@ -444,7 +444,7 @@ public class FriendsGameSceneFacade : GameSceneFacade
 			
 			avatarFacade.addAvatar(newAvatar);
 			
-			Debug.LogWarning("Friend Avatar added - "+avatarName+" - "+playWell);
+			Debug.LogWarning("Friend Avatar added - "+avatarName+" - "+friendLoaded);
 			
 			
 		}

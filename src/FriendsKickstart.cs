@@ -120,9 +120,9 @@ public class FriendsKickstart:KickStart
 	}
 	
 	
-	public void onTest(int vvvv)
+	public void onTest(int value)
 	{
-		Debug.Log(" +_+_+_+_+_+_+_+_+_+_+_ "+vvvv);
+		Debug.Log(" +_+_+_+_+_+_+_+_+_+_+_ "+value);
 	}
 	
 	
@@ -146,8 +146,8 @@ public class FriendsKickstart:KickStart
 		
 		
 		// The save string is only written to the log here; nothing is sent to LegoAPI on quit.
-		string ss = "<save>"+Facades<GameControllerFacade>.Instance.saveXmlStringForSalon()+Facades<HelpFacade>.Instance.xmlSaveString()+"</save>";
-		Debug.Log(ss);
+		string saveXml = "<save>"+Facades<GameControllerFacade>.Instance.saveXmlStringForSalon()+Facades<HelpFacade>.Instance.xmlSaveString()+"</save>";
+		Debug.Log(saveXml);
 		
 	}
 

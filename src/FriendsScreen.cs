@@ -38,7 +38,7 @@ public class FriendsScreen : ScreenSuperclass
 		protected ButtonSuperclass btnAudio;
 		protected ButtonSuperclass btnTimerIcon;
 		
-		protected NumberComponent bb;
+		protected NumberComponent scoreNumber;
 		
 		
 	#endregion
@@ -105,8 +105,8 @@ public class FriendsScreen : ScreenSuperclass
 		// These set the boxes straight away, with no tween, so showHud always starts its slide
 		// from offscreen.
 		scoreGrp.containingBox = score_OFFSCREEN;
-		// bb is the shared score number, even though it is initialised under the name "moneyGrp".
-		bb.containingBox = score_OFFSCREEN;
+		// scoreNumber is the shared score number, even though it is initialised under the name "moneyGrp".
+		scoreNumber.containingBox = score_OFFSCREEN;
 		actionGrp.containingBox = action_OFFSCREEN;
 	}
 	
@@ -156,10 +156,10 @@ public class FriendsScreen : ScreenSuperclass
 		timerIconGrp = createGroup("timerIconGrp", score_OFFSCREEN, "DUG_empty");
 		eventGrp = createGroup("eventGrp", score_OFFSCREEN, "DUG_empty");
 		
-		bb = new NumberComponent();
-		addComponentGroup(bb);
-		bb.init("moneyGrp", this, score_OFFSCREEN, SKIN_PATH, "DUG_empty");
-		bb.area = new Rect(Screen.width - btnOffset - 127, 10, 127, 134);
+		scoreNumber = new NumberComponent();
+		addComponentGroup(scoreNumber);
+		scoreNumber.init("moneyGrp", this, score_OFFSCREEN, SKIN_PATH, "DUG_empty");
+		scoreNumber.area = new Rect(Screen.width - btnOffset - 127, 10, 127, 134);
 		
 		// Set up the score effect display
 		int effectHolderWidth = 190;
@@ -308,15 +308,15 @@ public class FriendsScreen : ScreenSuperclass
 			btnKeypress.name = "-";
 		}
 		
-		bb.NumberValue = playerDataFacade.Score;
+		scoreNumber.NumberValue = playerDataFacade.Score;
 		 
 		
 		// Progress from 0 to 1 maps to timer frames 0 to 50: at 0.37 progress, floor(37) / 2 =
 		// frame 18.
-		int secondsCount = Mathf.FloorToInt(gameControllerFacade.gameTimeProgressAsDecimal * 100) / 2;
+		int timerFrame = Mathf.FloorToInt(gameControllerFacade.gameTimeProgressAsDecimal * 100) / 2;
 		if (timerGrp != null)
 		{
-			timerGrp.goToAndStop(EAnimationState.OPEN, secondsCount);
+			timerGrp.goToAndStop(EAnimationState.OPEN, timerFrame);
 		}
 		
 		if (scoreGrp != null)
@@ -379,7 +379,7 @@ public class FriendsScreen : ScreenSuperclass
 			
 			btnHint.setVisiblity(doDisplayHint);
 			btnScore.setVisiblity(doDisplayScore);
-			bb.setVisiblity(doDisplayScore);
+			scoreNumber.setVisiblity(doDisplayScore);
 			btnScoreEffect.setVisiblity(doShowScoreEffect);
 		}
 	}
@@ -416,7 +416,7 @@ public class FriendsScreen : ScreenSuperclass
     	actionGrp.move(action_ONSCREEN, tweenSpeed, null);
     	scoreGrp.move(score_ONSCREEN, tweenSpeed, null);
 		
-		bb.move(score_ONSCREEN, tweenSpeed, null);
+		scoreNumber.move(score_ONSCREEN, tweenSpeed, null);
 		
 		if (btnAudio != null)
 		{
@@ -439,7 +439,7 @@ public class FriendsScreen : ScreenSuperclass
 		swooshGrp.move(swoosh_OFFSCREEN, tweenSpeed, null);
     	actionGrp.move(action_OFFSCREEN, tweenSpeed, null);
     	scoreGrp.move(score_OFFSCREEN, tweenSpeed, null);
-		bb.move(score_OFFSCREEN, tweenSpeed, null);
+		scoreNumber.move(score_OFFSCREEN, tweenSpeed, null);
 	}
 	
 	public virtual void showAction()
@@ -456,13 +456,13 @@ public class FriendsScreen : ScreenSuperclass
 	public virtual void showScore()
 	{
     	scoreGrp.move(score_ONSCREEN, tweenSpeed, null);
-		bb.move(score_ONSCREEN, tweenSpeed, null);
+		scoreNumber.move(score_ONSCREEN, tweenSpeed, null);
 	}
 	
 	public virtual void hideScore()
 	{
     	scoreGrp.move(score_OFFSCREEN, tweenSpeed, null);
-		bb.move(score_OFFSCREEN, tweenSpeed, null);
+		scoreNumber.move(score_OFFSCREEN, tweenSpeed, null);
 	}
 	
 	public void showScoreEffect()

@@ -288,12 +288,12 @@ public class GameItem_Avatar : GameItem {
                 activateBodyPart(partName, isActive);
                 break;
             case "setMaterialForBodyPart":
-                string bodyPartPart = eventTreeItem.getItem("bodyPartName").Value.String;
+                string bodyPartName = eventTreeItem.getItem("bodyPartName").Value.String;
                 string materialName = eventTreeItem.getItem("materialName").Value.String;
                 // The material is loaded from Resources by name and set as the shared material, so
                 // every renderer using that shared material changes too.
                 Material mat = (Material)Resources.Load(materialName, typeof(Material));
-                List<GameObject> result = findAllChildrenWhosNameIncludes(gameObject, bodyPartPart);
+                List<GameObject> result = findAllChildrenWhosNameIncludes(gameObject, bodyPartName);
 				if (result != null) {
 					foreach (GameObject child in result) {
                         child.renderer.sharedMaterial = mat;

@@ -102,9 +102,9 @@ public class GameItem_CameraManager : GameItem, IEnumerable
 	/// </summary>
 	public void CreateCamera(string name, LayerMask cullingMask)
 	{
-		Camera mk = new GameObject(name).AddComponent(typeof(Camera)) as Camera;
-		mk.cullingMask = cullingMask;
-		mk.enabled = false;
+		Camera newCamera = new GameObject(name).AddComponent(typeof(Camera)) as Camera;
+		newCamera.cullingMask = cullingMask;
+		newCamera.enabled = false;
 		RefreshCameraList();
 	}
 	

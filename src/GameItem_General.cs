@@ -24,12 +24,12 @@ public class GameItem_General : GameItem {
         Vector3 curRot = transform.eulerAngles;
         // The step is proportional to the remaining angle, so the spin eases out. For example,
         // with 90 degrees left, spinSpeed 5 and a 0.02 s frame, the step is 9 degrees.
-        float currentAngle = Time.deltaTime * Mathf.Abs(targetYAngle - transform.eulerAngles.y) * spinSpeed;
+        float step = Time.deltaTime * Mathf.Abs(targetYAngle - transform.eulerAngles.y) * spinSpeed;
         // MoveTowardsAngle wraps around 360. MoveTowards does not, so it can turn the long way.
         if (doSpinShortestAngle) {
-            curRot.y = Mathf.MoveTowardsAngle(transform.eulerAngles.y, targetYAngle, currentAngle);
+            curRot.y = Mathf.MoveTowardsAngle(transform.eulerAngles.y, targetYAngle, step);
         }else{
-            curRot.y = Mathf.MoveTowards(transform.eulerAngles.y, targetYAngle, currentAngle);
+            curRot.y = Mathf.MoveTowards(transform.eulerAngles.y, targetYAngle, step);
         }
 
         transform.eulerAngles = curRot;

@@ -96,26 +96,26 @@ public class PrefabReferenceSpawner : MonoBehaviour
 		}
 	}
 	
-	public void AcceptSpawnedObject(GameObject prefab)
+	public void AcceptSpawnedObject(GameObject spawnedObject)
 	{	
-		senderList.senders.Add(prefab);
+		senderList.senders.Add(spawnedObject);
 		
-		lastSpawnedObject = prefab;
-		if (prefab == null)
+		lastSpawnedObject = spawnedObject;
+		if (spawnedObject == null)
 		{
 			Debug.LogWarning("AcceptSpawnedObject: null");
 			return;
 		}
 		
-		prefab.transform.position = transform.position;
+		spawnedObject.transform.position = transform.position;
 		
 		// Objects with no Fling handler are just placed at the spawner.
-		prefab.SendMessage("Fling", FlingVelocity, SendMessageOptions.DontRequireReceiver);
+		spawnedObject.SendMessage("Fling", FlingVelocity, SendMessageOptions.DontRequireReceiver);
 		
 		GameSceneFacade gameSceneFacade = FacadeManager.Instance.getItem("facades.gameSceneFacade") as GameSceneFacade;
-		gameSceneFacade.registerAnyObject(prefab);
+		gameSceneFacade.registerAnyObject(spawnedObject);
 		if(spawnParent != null)
-			prefab.transform.parent = spawnParent.transform;
+			spawnedObject.transform.parent = spawnParent.transform;
 	}	
 	
 	void OnDrawGizmos()
