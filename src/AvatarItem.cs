@@ -260,11 +260,11 @@ public class AvatarItem: TreeItem
 		this.avatarName = node["name"].InnerText;
 		this.skinColor = this.col(node["sc"].InnerText);
 		
-		this.Hair = new ApparelItem(((XmlNode)node["h"]).OuterXml);
-		this.Top = new ApparelItem(((XmlNode)node["t"]).OuterXml);
-		this.Bottom = new ApparelItem(((XmlNode)node["b"]).OuterXml);
-		this.Shoes = new ApparelItem(((XmlNode)node["s"]).OuterXml);
-		this.Face = new ApparelItem(((XmlNode)node["f"]).OuterXml);
+		this.Hair = new ApparelItem(node["h"].OuterXml);
+		this.Top = new ApparelItem(node["t"].OuterXml);
+		this.Bottom = new ApparelItem(node["b"].OuterXml);
+		this.Shoes = new ApparelItem(node["s"].OuterXml);
+		this.Face = new ApparelItem(node["f"].OuterXml);
 
 		this.updateItemLists();
 		

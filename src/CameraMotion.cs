@@ -190,7 +190,7 @@ public class CameraMotion : MonoBehaviour, ICameraScript
 		float t = Mathf.SmoothStep(
 						   0.0f, 
 						   1.0f, 
-						   (float)(transitionTimer / transitionTime));
+						   transitionTimer / transitionTime);
 		
 		if(movingEndCam == null)
 		{

@@ -58,8 +58,7 @@ public class CleverSceneThing : MonoBehaviour
 		
 		for (int i = 0; i < 3; i++)
 		{
-			float currRotation = rotation[i];
-			if (Mathf.Abs(currRotation - transform.eulerAngles[i]) > 180)
+			if (Mathf.Abs(rotation[i] - transform.eulerAngles[i]) > 180)
 				rotation[i] += (rotation[i] > transform.eulerAngles[i]) ? -360 : 360;
 		}
 	}

@@ -38,12 +38,12 @@ public class DaySummaryScreen : FriendsScreen
 	/// Screen size is read when the field is initialised, so a later resolution change does not
 	/// move these rects.
 	/// </summary>
-	private Rect star_ONSCREEN = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
+	private Rect star_ONSCREEN = new Rect(0f, 0f, Screen.width, Screen.height);
 	/// <summary>
 	/// Offscreen is the same rect pushed 600 down; the star and money groups slide between these
 	/// two.
 	/// </summary>
-	private Rect star_OFFSCREEN = new Rect(0f, 600f, (float)Screen.width, (float)Screen.height);
+	private Rect star_OFFSCREEN = new Rect(0f, 600f, Screen.width, Screen.height);
 	
 	// image positions
 	private Rect summary2PanelRect = new Rect(Screen.width / 2f - summaryPanelSize.x / 2, Screen.height / 2f, summaryPanelSize.x, summaryPanelSize.y);

@@ -71,11 +71,11 @@ public class FriendsScreen : ScreenSuperclass
 	protected Rect swoosh_ONSCREEN = new Rect(-1, Screen.height - 130, Screen.width + 2, 152);
 	protected Rect swoosh_OFFSCREEN = new Rect(-1, Screen.height + 10, Screen.width + 2, 152);
 
-	protected Rect action_ONSCREEN = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
-	protected Rect action_OFFSCREEN = new Rect(0f, 200f, (float)Screen.width, (float)Screen.height);
+	protected Rect action_ONSCREEN = new Rect(0f, 0f, Screen.width, Screen.height);
+	protected Rect action_OFFSCREEN = new Rect(0f, 200f, Screen.width, Screen.height);
 
-	protected Rect score_ONSCREEN = new Rect(0f, 0f, (float)Screen.width, (float)Screen.height);
-	protected Rect score_OFFSCREEN = new Rect(0f, -200f, (float)Screen.width, (float)Screen.height);
+	protected Rect score_ONSCREEN = new Rect(0f, 0f, Screen.width, Screen.height);
+	protected Rect score_OFFSCREEN = new Rect(0f, -200f, Screen.width, Screen.height);
 	
 	/// <summary>
 	/// The timer sits in the top-right corner, 10 px in from the edge; offscreen is 190 px above
@@ -136,9 +136,6 @@ public class FriendsScreen : ScreenSuperclass
 		salonControllerFacade = Facades<SalonControllerFacade>.Instance;
 		
 		#region Timer
-		
-		int timerWidth = 190;
-		int timerheight = 200;
 		
 		timerGrp = createAnimation("timerGrp", timer_OFFSCREEN, "DUG_empty",  30);
 		timerGrp.addAnimation(EAnimationState.OPEN, new Rect(0, 0, 1016, 938), "DUG_timer",  50);

@@ -117,9 +117,8 @@ public class FriendsWebServiceFacade : WebServiceFacade
 		switch (functionName)
 		{
 		case "config.LEGOFunctions.signin":
-			FriendsKickstart kickstart = ((FriendsKickstart)FacadeManager.kickStart);
 			// Passes 1, the nonzero response that checkLogIn treats as signed in.
-			kickstart.OnLEGOSignInComplete(1);
+			((FriendsKickstart)FacadeManager.kickStart).OnLEGOSignInComplete(1);
 			break;
 			
 		default:

@@ -68,7 +68,7 @@ public class GameControllerFacade : TreeItem {
 	/// </summary>
 	public float gameTimeProgressAsDecimal {
 		get {
-			return (float)currentGameTime / gameTime;
+			return currentGameTime / gameTime;
 		}
 	}
 	
@@ -171,7 +171,7 @@ public class GameControllerFacade : TreeItem {
 		
 		TreeItem accessoryItem		= FacadeManager.Instance.getItem("prototypes.Carousel.Accessories");
 		List<TreeItem> accessoryArr	= new List<TreeItem>(accessoryItem.items);
-		targetGameItemA				= accessoryArr[UnityEngine.Random.Range (0, accessoryArr.Count)].Value.String.ToString();
+		targetGameItemA				= accessoryArr[UnityEngine.Random.Range (0, accessoryArr.Count)].Value.String;
 		
 		string[] hairArr 	 = new string[]{"cut","brush","blowdry"};
 		// Range's upper bound is exclusive, so 0 to 2 covers all three hair modes.
@@ -343,7 +343,7 @@ public class GameControllerFacade : TreeItem {
 				break;
 			} case "stopSFX" : {
 				string audioClipString		= eventTreeItem.getItem("SFXName").Value.String;
-				AudioClip soundToStop		= Facades<AudioFacade>.Instance.getClip(audioClipString);
+				Facades<AudioFacade>.Instance.getClip(audioClipString);
 				break;
 			}
 		}

@@ -414,7 +414,6 @@ public class GameItem_CameraManager : GameItem, IEnumerable
 	public ICameraScript TransitionTo(string camera,  Vector3 position, Vector3? lookat, float time)
 	{
 		Camera cam = GetCamera(camera);
-		Vector3 pos = position;
 		
 		if(cam == null)
 		{
@@ -425,9 +424,9 @@ public class GameItem_CameraManager : GameItem, IEnumerable
 		ICameraScript cms = GetCameraScript(cam);
 		
 		if(lookat == null)
-			cms.TransitionTo(pos, time);
+			cms.TransitionTo(position, time);
 		else
-			cms.TransitionTo(pos, (Vector3) lookat, time);
+			cms.TransitionTo(position, (Vector3) lookat, time);
 		
 		return cms;
 	}

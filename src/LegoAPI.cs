@@ -9,7 +9,6 @@ using LUFAPI.net.stateservice;
 using LUFAPI.events;
 using LUFAPI.utils;
 using LUFAPI.net.http;
-using LUFAPI.application;
 using LUFAPI.net.friends;
 
 public class LegoAPI : TreeItem

@@ -17,10 +17,10 @@ public class MiniGameScreen : FriendsScreen {
         progressBarSize.y
         );
 
-    private Rect upDownRect = new Rect((float)80, Screen.height/2f-200, (float)94, (float)351);
-    private Rect leftRightRect = new Rect(Screen.width/2f-165, (float)30, (float)331, (float)97);
-    private Rect rotateRect = new Rect((float)50, (int)Screen.height/2-80, (float)185, (float)160);
-    private Rect mouseRect = new Rect(0, 0, (float)66, (float)86);
+    private Rect upDownRect = new Rect(80, Screen.height/2f-200, 94, 351);
+    private Rect leftRightRect = new Rect(Screen.width/2f-165, 30, 331, 97);
+    private Rect rotateRect = new Rect(50, Screen.height/2-80, 185, 160);
+    private Rect mouseRect = new Rect(0, 0, 66, 86);
 
     private static Vector2 mixerSize = new Vector2(129f, 111f);
 	
@@ -46,7 +46,7 @@ public class MiniGameScreen : FriendsScreen {
         progressBarBGSize.x, progressBarBGSize.y);
     private static Rect progressBGOffScreen = new Rect(
         Screen.width/2f-progressBarBGSize.x/2,
-        (int)Screen.height,
+        Screen.height,
         progressBarBGSize.x, progressBarBGSize.y);
 
 	private DeepThought.ComponentGroup sweepHolder;
@@ -182,7 +182,7 @@ public class MiniGameScreen : FriendsScreen {
         // revealed left to right.
         progressBarMask = progressBarBG.createGroup("progressBarMask", progressBarRect, BLANK_STYLE_NAME);
         progressBar = progressBarMask.createGroup("progressBar", new Rect(0, 0,
-            (float)progressBarSize.x, (float)progressBarSize.y), PROGRESS_BAR_STYLE_NAME);
+            progressBarSize.x, progressBarSize.y), PROGRESS_BAR_STYLE_NAME);
         #endregion
         
         #region init help arrows
@@ -438,7 +438,7 @@ public class MiniGameScreen : FriendsScreen {
 			// we just continue
 			if(i >= frameMovements.Count)
 			{
-				calculatedSpeed = calculatedSpeed;
+				continue;
 			}
 			else
 			{

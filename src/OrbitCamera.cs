@@ -21,13 +21,11 @@ public class OrbitCamera : MonoBehaviour {
 		// in Start) it stays as it is.
 		if(orbiting && target != null)
 		{
-			Vector3 worldPosition = transform.position;
-			
 			// Calculate the direction from the orbiting position to the target.
-			Vector3 direction =  target.position - worldPosition;
+			Vector3 direction =  target.position - transform.position;
 		
 			// Calculate the rotation that looks down this direction.
-			transform.rotation = Quaternion.LookRotation (new Vector3(direction.x, direction.y, direction.z));
+			transform.rotation = Quaternion.LookRotation (direction);
 		}
 	}
 	

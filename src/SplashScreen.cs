@@ -28,7 +28,7 @@ public class SplashScreen : FriendsScreen {
 
         splashGroup = createGroup("splashGroup", screenSize, "DUG_empty");
         
-        ComponentGroup logoGroup = splashGroup.createGroup("friendsLogo", friendsLogoRect, "DUG_logo");
+        splashGroup.createGroup("friendsLogo", friendsLogoRect, "DUG_logo");
 		
 	}
 	
