@@ -20,8 +20,8 @@ public class CarouselScreen : FriendsScreen
     bool hasUserPurchasedItems = false;
     bool lastFrameOverScreenHud = false;
 
-    private Rect bar_ONSCREEN = new Rect(Screen.width / 2 - (378/2), Screen.height - 110 - 10, 378, 110);
-    private Rect bar_OFFSCREEN = new Rect(Screen.width / 2 - (378/2), Screen.height - 110 - 10 - 5 + 200, 378, 110);
+    private Rect bar_ONSCREEN = new Rect(Screen.width / 2 - (colBarWidth/2), Screen.height - colBarHeight - 10, colBarWidth, colBarHeight);
+    private Rect bar_OFFSCREEN = new Rect(Screen.width / 2 - (colBarWidth/2), Screen.height - colBarHeight - 10 - 5 + 200, colBarWidth, colBarHeight);
 
     private Rect leftButtonRect     = new Rect(0, Screen.height/2 - carouselButtonSize.y/2, carouselButtonSize.x, carouselButtonSize.y);
     private Rect rightButtonRect    = new Rect(Screen.width - carouselButtonSize.x, Screen.height/2 - carouselButtonSize.y/2, carouselButtonSize.x, carouselButtonSize.y);

@@ -173,8 +173,8 @@ public class FriendsScreen : ScreenSuperclass
 		btnScore.isLocked = true;
 		btnTimerIcon = timerIconGrp.createButton("btnTimerIcon", timer_ONSCREEN, "DUG_btnTimerIcon", string.Empty, null);
 		btnTimerIcon.isLocked = true;
-		btnBack = actionGrp.createButton("btnBack", new Rect(btnOffset, Screen.height - btnHeight - btnOffset, 133, 111), "DUG_btnExit", string.Empty, onButtonPress);
-		btnSubmit = actionGrp.createButton("btnSubmit", new Rect(Screen.width - btnWidth - btnOffset, Screen.height - btnHeight - btnOffset, 133, 111), "DUG_btnConfirm", string.Empty, onButtonPress);
+		btnBack = actionGrp.createButton("btnBack", new Rect(btnOffset, Screen.height - btnHeight - btnOffset, btnWidth, btnHeight), "DUG_btnExit", string.Empty, onButtonPress);
+		btnSubmit = actionGrp.createButton("btnSubmit", new Rect(Screen.width - btnWidth - btnOffset, Screen.height - btnHeight - btnOffset, btnWidth, btnHeight), "DUG_btnConfirm", string.Empty, onButtonPress);
 		btnHint = scoreGrp.createButton("btnHint", new Rect(btnOffset, btnOffset, 129, 111), "DUG_btnHelp", string.Empty, onButtonPress);
 		
 		
